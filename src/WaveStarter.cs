@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class WaveStarter : MonoBehaviour
+{
+    void Start()
+    {
+        StartCoroutine(FindObjectOfType<WaveManager>().StartNextWave());
+    }
+}
