@@ -27,13 +27,13 @@ public class CaptureObjective : MonoBehaviour
 
         GameObject.Find("GameManager").GetComponent<WaveManager>().canStartNextWave = false;
 
+        captureTime = SetDifficulty.currentDifficulty.CaptureTime;
+
         GameObject.Find("UIManager").GetComponent<UIManager>().ui_capture.SetActive(true);
         GameObject.Find("UIManager").GetComponent<UIManager>().ui_captureSlider.maxValue = captureTime;
         GameObject.Find("UIManager").GetComponent<UIManager>().ui_captureTitle.text = ui_title;
 
         gameMan = GameObject.Find("GameManager").GetComponent<GameManager>();
-
-        captureTime = SetDifficulty.currentDifficulty.CaptureTime;
     }
 
     void Update()

@@ -1,5 +1,5 @@
 /*
- * Gun kinds: Pistol, AR and Shotgun.
+ * Gun kinds: Pistol, AR, SMG and Shotgun.
  */
 using UnityEngine;
 
@@ -7,5 +7,6 @@ public enum GunType
 {
     Pistol,
     AR,
+    SMG,
     Shotgun,
 }

@@ -1,12 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public enum LoadoutButtonType
-{
-    Primary,
-    Secondary
-}
-
 public class LoadoutButton : MonoBehaviour
 {
     public Image gunIcon;

@@ -132,14 +132,15 @@ public class PlayerHealth : MonoBehaviour
                 
                 // armorPenetration scales how much armour the hit removes, and the result is
                 // truncated to an int.
+                int armorBefore = armor;
                 armor -= (int)(dmgLft * armorPenetration);
                 uiMan.hurtArmor.SetActive(false);
                 uiMan.hurtArmor.SetActive(true);
 
-                // What is left for health is computed from the armour value after this hit's
-                // subtraction. When that leaves zero or less, the method returns early, so health
-                // stays untouched and the regen timer is not reset.
-                dmgLft -= armor;
+                // What is left for health is the part of the hit beyond the armour the player had.
+                // When that leaves zero or less, the method returns early, so health stays
+                // untouched and the regen timer is not reset.
+                dmgLft -= armorBefore;
                 if (dmgLft <= 0)
                     return;
             }

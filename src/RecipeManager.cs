@@ -90,6 +90,7 @@ public class RecipeManager : MonoBehaviour
     public void UpdatePlayerStats() // MAIN
     {
         playerStatsManager.ResetStats();
+        PlayerEffectManager.ResetStats();
         foreach (Recipe recipe in playerRecipes)
         {
             ApplyRecipeEffects(recipe);
@@ -137,7 +138,7 @@ public class RecipeManager : MonoBehaviour
                 }
                 break;
             case Recipe.EffectType.Divide:
-                if (stat <= 0)
+                if (stat > 0)
                 {
                     stat /= amount;
                 }
@@ -171,7 +172,7 @@ public class RecipeManager : MonoBehaviour
                 stat = Mathf.RoundToInt(num);
                 break;
             case Recipe.EffectType.Divide:
-                if (stat <= 0)
+                if (stat > 0)
                 {
                     num /= amount;
                 }

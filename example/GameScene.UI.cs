@@ -1,0 +1,142 @@
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The game's HUD and menus: Canvas with the UIManager's references, the recipe choice, pause and death screen.
+public static partial class GameScene
+{
+    static void Hud()
+    {
+        canvas = UI("Canvas", null);
+        ui = Obj("UIManager", null, typeof(UIManager)).GetComponent<UIManager>();
+        var hud = ui.aliveHUD = UI("HUD", canvas, typeof(UISway));
+        var ammo = UI("AMMO", hud, typeof(Animator));
+        ui.ui_clip = Text("Clip", ammo);
+        ui.ui_ammo = Text("Stash", ammo);
+        ui.ui_Primary = UI("Primary", ammo, typeof(Image)).GetComponent<Image>();
+        ui.ui_Secondary = UI("Secondary", ammo, typeof(Image)).GetComponent<Image>();
+        var health = UI("Health", hud);
+        ui.ui_healthSlider = Slider("Slider", health, 0, 100, 100);
+        ui.ui_currentHealth = Text("Current", health);
+        ui.ui_maxHealth = Text("Max", health);
+        var armor = UI("Armor", hud);
+        ui.ui_armorSlider = Slider("Slider", armor, 0, 50, 50);
+        ui.ui_currentArmor = Text("Current", armor);
+        ui.ui_maxArmor = Text("Max", armor);
+        ui.pizzaBoxes_ui = Text("PizzaBoxes", hud);
+        ui.pizzaBoxes_alert = Off(UI("NoPizzaBoxes", hud, typeof(DisableMe)));
+        ui.pizzaBoxes_alertMoreAmmo = Off(UI("MoreAmmo", hud, typeof(DisableMe)));
+        ui.ui_wave = Text("Wave", hud);
+        ui.wave_anim = ui.ui_wave.gameObject.AddComponent<Animation>();
+        ui.crosshair = UI("Crosshair", hud, typeof(Image));
+        ui.hitMarker = Off(UI("HitMarker", hud, typeof(Image), typeof(Animator), typeof(DisableMe)));
+        ui.hurt1 = Off(UI("Hurt1", canvas, typeof(Image), typeof(DisableMe)));
+        ui.hurt2 = UI("Hurt2", canvas, typeof(Image));
+        ui.hurtArmor = Off(UI("HurtArmor", canvas, typeof(Image), typeof(DisableMe)));
+        ui.ui_capture = Off(UI("Capture", canvas));
+        ui.ui_captureSlider = Slider("Slider", ui.ui_capture, 0, 1, 0);
+        ui.ui_captureTitle = Text("Title", ui.ui_capture);
+        ui.bossIconParent = UI("Icons", canvas).transform;
+        ui.bossMusic = Off(Obj("BossMusic", canvas, typeof(Animator), typeof(AudioSource)));
+        // One intro a boss, named after its introName; its clip ends with BossIntro.EndIntro(introName)
+        ui.bossIntroParent = UI("BossIntros", canvas).transform;
+        foreach (var name in new[] { "MegaWatt", "Sushi Samurai", "Blastin Baker" })
+            Off(UI(name, ui.bossIntroParent.gameObject, typeof(Animator), typeof(BossIntro)));
+
+        // Points and bean bucks, looked up by path
+        var points = UI("Points", canvas);
+        Text("Points", points);
+        Text("NewPoints", UI("NewPoints", points, typeof(DisableMe)));
+        Text("BeanBucks", points);
+        Text("NewPoints", UI("NewBeanBucks", points, typeof(DisableMe)));
+        var aoe = UI("AOE UI", canvas);
+        Off(UI("Fire", aoe, typeof(Image)));
+        Off(UI("Slow", aoe, typeof(Image)));
+        var stats = UI("PlayerStats", canvas, typeof(PlayerStatsUI)).GetComponent<PlayerStatsUI>();
+        stats.ui = Off(UI("Panel", stats.gameObject));
+        Text("Text", stats.ui);
+
+        // Recipe choice: three offers, a pick is paid for; Skip takes none
+        var rm = Obj("RecipeManager", null, typeof(PlayerStats), typeof(PlayerStats), typeof(PlayerStatsManager), typeof(RecipeManager), typeof(RecipeUIManager));
+        var psm = rm.GetComponent<PlayerStatsManager>();
+        psm.defStats = rm.GetComponents<PlayerStats>()[0];
+        psm.currentStats = rm.GetComponents<PlayerStats>()[1];
+        var manager = rm.GetComponent<RecipeManager>();
+        manager.playerStatsManager = psm;
+        manager.smalluiRecipeParent = UI("RecipeIcons", canvas).transform;
+        manager.smalluiRecipe = SmallRecipe();
+        var choice = rm.GetComponent<RecipeUIManager>();
+        choice.chosenRecipe = true;
+        choice.uiPart = Off(UI("Recipes", canvas, typeof(Animator)));
+        var panels = new RecipeUIShower[3];
+        for (int i = 0; i < 3; i++)
+        {
+            panels[i] = RecipePanel("Recipe" + (i + 1), choice.uiPart);
+            var buy = UI("Buy", panels[i].gameObject, typeof(Button), typeof(BuyRecipe)).GetComponent<BuyRecipe>();
+            buy.recipeShower = panels[i];
+            buy.anim = panels[i].GetComponent<Animator>();
+        }
+        var skip = UI("Skip", choice.uiPart, typeof(Button), typeof(BuyRecipe)).GetComponent<BuyRecipe>();
+        skip.safe = true;
+        skip.recipeShower = panels[0];
+        skip.anim = choice.uiPart.GetComponent<Animator>();
+        choice.ui_recipe1 = panels[0];
+        choice.ui_recipe2 = panels[1];
+        choice.ui_recipe3 = panels[2];
+    }
+
+    static RecipeUIShower RecipePanel(string name, GameObject parent)
+    {
+        var s = UI(name, parent, typeof(Animator), typeof(RecipeUIShower)).GetComponent<RecipeUIShower>();
+        s.recipeName = Text("Name", s.gameObject);
+        s.icon = UI("Icon", s.gameObject, typeof(Image)).GetComponent<Image>();
+        s.rarity = Text("Rarity", s.gameObject);
+        s.cost = Text("Cost", s.gameObject);
+        s.effects = Text("Effects", s.gameObject);
+        return s;
+    }
+
+    // An owned recipe's icon with its count
+    static GameObject SmallRecipe()
+    {
+        var go = Assets.Prefab("SmallRecipe", typeof(RectTransform));
+        UI("Icon", go, typeof(Image));
+        Text("Amount", go);
+        return go;
+    }
+
+    static void Menus()
+    {
+        // Pause: Escape toggles it; its options set the view defaults on the first start
+        var pause = UI("PauseMenu", null, typeof(Animator), typeof(PauseMenu)).GetComponent<PauseMenu>();
+        var panel = Off(UI("Panel", pause.gameObject));
+        foreach (var name in new[] { "Resume", "Restart", "Quit" }) UI(name, panel, typeof(Button));
+        var options = UI("Options", pause.gameObject, typeof(Options)).GetComponent<Options>();
+        pause.options = options.gameObject;
+        options.sens_ui = Text("Sens", options.gameObject);
+        options.fov_ui = Text("Fov", options.gameObject);
+        options.damageNumberSize_ui = Text("DamageNumberSize", options.gameObject);
+        options.sensSlider = Slider("SensSlider", options.gameObject, 10, 500, 175);
+        options.fovSlider = Slider("FovSlider", options.gameObject, 60, 120, 90);
+        options.damageNumberSizeSlider = Slider("DamageNumberSizeSlider", options.gameObject, 5, 30, 13);
+        options.playerStatsToggle = UI("PlayerStats", options.gameObject, typeof(Toggle)).GetComponent<Toggle>();
+        options.qualityDropdown = UI("Quality", options.gameObject, typeof(TMP_Dropdown)).GetComponent<TMP_Dropdown>();
+        options.qualityDropdown.AddOptions(new List<string> { "Low", "Medium", "High" });
+        options.resolutionDropdown = UI("Resolution", options.gameObject, typeof(TMP_Dropdown)).GetComponent<TMP_Dropdown>();
+        options.screenModeDropdown = UI("ScreenMode", options.gameObject, typeof(TMP_Dropdown)).GetComponent<TMP_Dropdown>();
+
+        // Death screen: outside the Canvas, which it hides
+        var death = UI("DeathScreen", null, typeof(DeathScreen)).GetComponent<DeathScreen>();
+        var page = Off(UI("Panel", death.gameObject));
+        death.stats = Text("Stats", page);
+        death.primaryWeapon_ui = UI("Primary", page, typeof(Image)).GetComponent<Image>();
+        death.secondaryWeapon_ui = UI("Secondary", page, typeof(Image)).GetComponent<Image>();
+        death.difficulty = Text("Difficulty", page);
+        death.difficultyIcon = UI("DifficultyIcon", page, typeof(Image)).GetComponent<Image>();
+        death.recipesParent = UI("Recipes", page).transform;
+        death.recipe_ui = SmallRecipe();
+        death.RandomQuote = Text("Quote", page);
+        roots.Find(r => r.name == "GameManager").GetComponent<GameManager>().deathScreen = death;
+    }
+}
