@@ -77,6 +77,7 @@ public static partial class GameScene
         h.beanBuckEffect = beanBuck;
         h.damageNumberPrefab = damageNumber;
         At(Obj("Effects", e), 0, 1, 0);
+        At(Obj("HitBox", e, typeof(EnemyHitBox)), 0, 1.6f, 0).GetComponent<EnemyHitBox>().enemy = h;
         return Set(e.AddComponent(brain), "speed", 3.5f, "sprintSpeed", 6, "anim", e.GetComponent<Animator>(), "whatIsGround", 1 << GroundLayer,
             "whatIsPlayer", 1 << PlayerLayer, "walkPointRange", 10, "timeBetweenAttacks", 2, "sightRange", sight, "attackRange", attack,
             "attackPoint", At(Obj("AttackPoint", e), 0, 1.2f, 1.2f).transform, "lookAtThing", At(Obj("LookAt", e), 0, 1.6f, 0).transform,
@@ -85,14 +86,14 @@ public static partial class GameScene
 
     static GameObject Boss(string name, Type brain, GameObject projectile)
     {
-        var brainC = Foe(name, brain, 1500, 500, 5, 30, 15, projectile);
-        var b = brainC.gameObject;
-        var los = At(Obj("LineOfSight", b, typeof(LineOfSight)), 0, 1.5f, 0).GetComponent<LineOfSight>();
+        var c = Foe(name, brain, 1500, 500, 5, 30, 15, projectile);
+        var los = At(Obj("LineOfSight", c.gameObject, typeof(LineOfSight)), 0, 1.5f, 0).GetComponent<LineOfSight>();
         los.rayDistance = 40;
-        var bar = b.AddComponent<BossIcon>();
+        Set(c, "los", los);
+        var bar = c.gameObject.AddComponent<BossIcon>();
         bar.icon = icon;
-        bar.targetObject = At(Obj("IconPoint", b, typeof(MeshRenderer)), 0, 3, 0).transform;
-        return Set(brainC, "los", los).gameObject;
+        bar.targetObject = At(Obj("IconPoint", c.gameObject, typeof(MeshRenderer)), 0, 3, 0).transform;
+        return c.gameObject;
     }
 
     // An enemy projectile: a chilli one leaves its hit effect after a delay instead of hurting
@@ -110,7 +111,7 @@ public static partial class GameScene
     static GameObject Aoe(string name, string uiName)
     {
         var z = Assets.Prefab(name, typeof(BoxCollider), typeof(CansAoe));
-        Zone(z, V(0, 1, 0), V(4, 2, 4));
+        Zone(z, V(0, 1, 0), V(6, 2, 6));
         z.GetComponent<CansAoe>().ui_AOE = uiName;
         return z;
     }

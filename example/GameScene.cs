@@ -51,6 +51,7 @@ public static partial class GameScene
         player.tag = "Player";
         player.layer = PlayerLayer;
         player.transform.position = V(0, 1.05f, 0);
+        player.GetComponent<Rigidbody>().mass = 3;
         var capsule = player.GetComponent<CapsuleCollider>();
         capsule.center = V(0, 0.2932222f, 0);
         capsule.height = 2.586444f;

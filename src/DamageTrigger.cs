@@ -5,7 +5,7 @@ public class DamageTrigger : MonoBehaviour
     public float size;
     public int damage;
     private Weapon weapon;
-    void Start()
+    void Awake()
     {
         weapon = FindObjectOfType<Weapon>();
     }

@@ -13,8 +13,8 @@ public class Melee_HitBox : MonoBehaviour
 
     private Weapon weapon;
 
-    // Start is called before the first frame update
-    void Start()
+    // Awake runs before OnEnable, which deals the damage and needs the weapon
+    void Awake()
     {
         weapon = FindObjectOfType<Weapon>();
     }
