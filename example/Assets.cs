@@ -57,7 +57,7 @@ public static class Assets
         {
             MakeRecipe("Hot Sauce", Recipe.Rarity.Rare, 1500, G(GunEffect.Primary_Weapon_Damage, Op.Multiply, 1.25f), G(GunEffect.Primary_Weapon_Recoil, Op.Multiply, 1.2f, "", Recipe.GoodOrBad.Negative)),
             MakeRecipe("Chilli Flakes", Recipe.Rarity.Rare, 1500, S(Status.Fire_Chance, Op.Plus, 0.2f, "20% chance to burn"), S(Status.Fire_Damage, Op.Plus, 5), S(Status.Fire_Lifetime, Op.Plus, 3)),
-            MakeRecipe("Ice Cream", Recipe.Rarity.Rare, 1500, S(Status.Frost_Chance, Op.Plus, 0.2f, "20% chance to freeze"), S(Status.Frost_SlowdownRate, Op.Plus, 0.5f), S(Status.Frost_Lifetime, Op.Plus, 3)),
+            MakeRecipe("Ice Cream", Recipe.Rarity.Rare, 1500, S(Status.Frost_Chance, Op.Plus, 0.2f, "20% chance to freeze"), S(Status.Frost_SlowdownRate, Op.Plus, 0.1f), S(Status.Frost_Lifetime, Op.Plus, 3)),
             MakeRecipe("Steady Hands", Recipe.Rarity.Rare, 1500, G(GunEffect.Primary_Weapon_AimRecoil, Op.Divide, 2), G(GunEffect.Primary_Weapon_AimSpeed, Op.Multiply, 1.5f), G(GunEffect.Secondary_Weapon_AimSpeed, Op.Multiply, 1.5f)),
         };
         LegendaryRecipes = new List<Recipe>

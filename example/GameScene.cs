@@ -212,8 +212,9 @@ public static partial class GameScene
         effects.Def_Electricity = Assets.Prefab("Electricity", typeof(Electricity_Effect));
     }
 
+    // The current multiplier is set too: the chilli set is never brought up to date by the waves
     static EnemyWaveData Wave(GameObject prefab, int wave, float multiplier) =>
-        new EnemyWaveData { enemyPrefab = prefab, waves = new List<WaveData> { new WaveData { Wave = wave, SpawnCountMultiplier = multiplier } } };
+        new EnemyWaveData { enemyPrefab = prefab, CurrentSpawnCountMultiplier = multiplier, waves = new List<WaveData> { new WaveData { Wave = wave, SpawnCountMultiplier = multiplier } } };
 
     // The dealer: its stand (E opens the shop) and deal point (E ends the deal) come with child 0
     static void Dealer()

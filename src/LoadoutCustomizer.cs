@@ -36,7 +36,7 @@ public class LoadoutCustomizer : MonoBehaviour
         const string secondaryKey = "SecondaryWeapon";
         Loadout screenLoadout = new Loadout();
 
-        if (PlayerPrefs.HasKey(primaryKey) && PlayerPrefs.HasKey(secondaryKey))
+        if (PlayerPrefs.HasKey(primaryKey) || PlayerPrefs.HasKey(secondaryKey))
         {
             string primaryWeapon = PlayerPrefs.GetString(primaryKey);
             string secondaryWeapon = PlayerPrefs.GetString(secondaryKey);

@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The stand-in's world, time and input are static: no test runs beside another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Each test starts from an empty world with the example's assets and scenes, and a save folder of its own.
+// What the game logs (and every exception the stand-in catches in a message) is kept in Log.
+public abstract class GameTest : IDisposable
+{
+    protected readonly string dataPath = Path.Combine(Path.GetTempPath(), "wave-tests-" + Guid.NewGuid().ToString("N"));
+    protected readonly StringWriter Log = new StringWriter();
+    readonly TextWriter console = Console.Out;
+
+    protected GameTest()
+    {
+        Console.SetOut(Log);
+        Host.Reset();
+        Directory.CreateDirectory(dataPath);
+        Application.persistentDataPath = dataPath;
+        Assets.Create();
+        Scenes.Register();
+    }
+
+    // The menu, as the program starts it.
+    protected void LoadMenu()
+    {
+        SceneManager.LoadScene(0);
+        Host.Frame();
+    }
+
+    // The game scene, as the menu loads it after a difficulty is chosen.
+    protected void LoadGame(int difficulty = 0)
+    {
+        SetDifficulty.currentDifficulty = Assets.Difficulties[difficulty];
+        SceneManager.LoadScene(1);
+        Host.Frame();
+    }
+
+    protected static T Find<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+
+    // Runs frames with a key held down.
+    protected static void Hold(KeyCode key, float seconds)
+    {
+        Host.Press(key);
+        Host.Run(seconds);
+        Host.Release(key);
+        Host.Frame();
+    }
+
+    protected void AssertNoException() => Assert.DoesNotContain("Exception", Log.ToString());
+
+    public void Dispose()
+    {
+        Host.Reset();
+        Console.SetOut(console);
+        try { Directory.Delete(dataPath, true); } catch (IOException) { }
+    }
+}

@@ -1,0 +1,146 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class WaveTests : GameTest
+{
+    static WaveManager Waves => Find<WaveManager>();
+    static Enemy[] Foes => UnityEngine.Object.FindObjectsOfType<Enemy>();
+
+    static void RunUntil(Func<bool> done, float seconds = 20)
+    {
+        for (float t = 0; t < seconds && !done(); t += 1 / 60f) Host.Frame();
+        Assert.True(done());
+    }
+
+    static void Kill() { foreach (var h in UnityEngine.Object.FindObjectsOfType<EnemyHealth>()) h.TakeDamage(h.health); }
+
+    // Kills the wave's enemies (as shots would) as they come, until the next wave has spawned.
+    static void NextWave()
+    {
+        int wave = Waves.waveCount;
+        RunUntil(() => { Kill(); return Waves.waveCount > wave; });
+        Host.Run(6);
+    }
+
+    [Fact] // Wave 1 spawns out of the player's sight; a cleared wave starts the next; "chilli" + Enter switches the enemy set.
+    public void Job05_Waves()
+    {
+        LoadGame();
+        Host.Run(4.2f);
+        var waves = Waves;
+        var player = Find<PlayerHealth>().transform.position;
+        Assert.Equal(1, waves.waveCount);
+        Assert.Equal(2, Foes.Length);
+        Assert.All(Foes, e =>
+        {
+            Assert.Equal("Chef(Clone)", e.name);
+            Assert.Contains(waves.normalEnemiesSpawns, s => s.position == e.transform.position);
+            Assert.True(Vector3.Distance(player, e.transform.position) > 10);
+        });
+        Host.Run(8);
+        Assert.Equal(1, waves.waveCount);
+        Host.Type("chilli\n");
+        Host.Frame();
+        Assert.True(ChackRallara.instance.rallaraOn);
+        NextWave();
+        Assert.Equal(2, waves.waveCount);
+        Assert.NotEmpty(Foes);
+        Assert.All(Foes, e => Assert.Equal("Chilli(Clone)", e.name));
+        AssertNoException();
+    }
+
+    [Fact] // The wavesPerBoss-th wave shows the intro; its end spawns the boss, whose health bar follows its health.
+    public void Job06_Bosses()
+    {
+        LoadGame();
+        Waves.wavesPerBoss = 2;
+        var ui = Find<UIManager>();
+        Host.Run(4.2f);
+        Assert.NotEmpty(Foes);
+        Assert.False(ui.bossMusic.activeSelf);
+        NextWave();
+        Assert.Empty(Foes);
+        Assert.True(ui.bossMusic.activeSelf);
+        var intro = Enumerable.Range(0, ui.bossIntroParent.childCount).Select(ui.bossIntroParent.GetChild).Single(t => t.gameObject.activeSelf);
+        Host.AnimationEvent(intro.GetComponent<BossIntro>(), "EndIntro", intro.name);
+        Host.Run(0.1f);
+        Assert.False(intro.gameObject.activeSelf);
+        var boss = Find<BossIcon>();
+        Assert.Equal(intro.name + "(Clone)", boss.name);
+        var health = boss.GetComponent<EnemyHealth>();
+        var bar = boss.ui_interact.transform.Find("Icon/Slider").GetComponent<Slider>();
+        Assert.Equal(1500, bar.maxValue);
+        health.TakeDamage(400);
+        Host.Frame();
+        Assert.Equal(1100, bar.value);
+        AssertNoException();
+    }
+
+    [Fact] // Enemies patrol, chase a player in sight range, attack in attack range, and their shot hurts the player.
+    public void Job07_EnemiesFight()
+    {
+        LoadGame();
+        Host.Run(6);
+        var chef = Foes[0];
+        var player = Find<PlayerHealth>();
+        Assert.True(chef.walkPointSet && chef.anim.GetBool("IsWalking"));
+        chef.transform.position = new Vector3(0, 0, 14);
+        Host.Frame();
+        Assert.True(chef.playerInSightRange && !chef.playerInAttackRange && chef.anim.GetBool("IsRunning"));
+        RunUntil(() => chef.playerInAttackRange, 3);
+        Host.Frame();
+        Assert.True(chef.transform.position.z < 11);
+        Assert.True(chef.anim.GetBool("Attack"));
+        Host.AnimationEvent(chef, "ThrowAtPlayer");
+        RunUntil(() => player.armor < player.maxArmor, 2);
+        AssertNoException();
+    }
+
+    [Fact] // Every third wave an objective holds the next wave until it is captured.
+    public void Job17_Objectives()
+    {
+        LoadGame();
+        var waves = Waves;
+        waves.objectiveEvents.RemoveAll(o => o.name != "Capture Point");
+        Host.Run(4.2f);
+        NextWave();
+        NextWave();
+        Assert.Equal(3, waves.waveCount);
+        var capture = Find<CaptureObjective>();
+        Assert.False(waves.canStartNextWave);
+        Assert.True(Find<UIManager>().ui_capture.activeSelf);
+        Kill();
+        Host.Run(8);
+        Assert.Equal(3, waves.waveCount);
+        Assert.True(Find<RecipeUIManager>().chosenRecipe);
+        Find<PlayerHealth>().transform.position = capture.transform.position + Vector3.up * 1.05f;
+        RunUntil(() => waves.canStartNextWave, 15);
+        Host.Frame();
+        Assert.True(capture == null);
+        Assert.False(Find<UIManager>().ui_capture.activeSelf);
+        Host.Run(0.5f);
+        Assert.False(Find<RecipeUIManager>().chosenRecipe);
+        UnityEngine.Object.FindObjectsOfType<BuyRecipe>().Single(b => b.safe).GetRecipe();
+        RunUntil(() => waves.waveCount == 4, 5);
+        AssertNoException();
+    }
+
+    [Fact] // A spawn point with the player within its sightRange gets no enemy, whichever point the player stands at.
+    public void SpawnPointsNearThePlayerAreSkipped()
+    {
+        for (int n = 0; n < 4; n++)
+        {
+            LoadGame(1);
+            var near = Waves.normalEnemiesSpawns[n].position;
+            Find<PlayerHealth>().transform.position = near + Vector3.up * 1.05f;
+            var spawnedAt = new System.Collections.Generic.Dictionary<Enemy, Vector3>();
+            for (int i = 0; i < 300; i++, Host.Frame()) foreach (var e in Foes) spawnedAt.TryAdd(e, e.transform.position);
+            Assert.Equal(3, spawnedAt.Count);
+            Assert.All(spawnedAt.Values, p => Assert.True(Vector3.Distance(near, p) > 10));
+        }
+        AssertNoException();
+    }
+}
