@@ -194,6 +194,9 @@ public class RecipeManager : MonoBehaviour
             case PlayerNumberbasedEffect.Effect.Player_Sprinting_Speed:
                 ApplyEffectStats_Float(ref playerStats.sprintingSpeed, effect.amount, effect.type);
                 break;
+            case PlayerNumberbasedEffect.Effect.Player_Max_Speed:
+                ApplyEffectStats_Float(ref playerStats.maxSpeed, effect.amount, effect.type);
+                break;
             case PlayerNumberbasedEffect.Effect.Player_Jump_Height:
                 ApplyEffectStats_Float(ref playerStats.jumpHeight, effect.amount, effect.type);
                 break;

@@ -96,7 +96,7 @@ public class RecipeUIManager : MonoBehaviour
                 newRecipe = GetRandomRecipeFromList(StaticRecipeHolder.staticLegendaryRecipes);
             }
 
-            if (newRecipe != lastRecipe)
+            if (newRecipe != lastRecipe && newRecipe != ui_recipe1.recipe)
             {
                 break;
             }
