@@ -75,6 +75,25 @@ public static class Assets
         };
     }
 
+    // The holders and save data both scenes start with; obj(name, component) makes each root object
+    public static void Holders(Func<string, Type, GameObject> obj)
+    {
+        var guns = obj("StaticGunHolder", typeof(StaticGunHolder)).GetComponent<StaticGunHolder>();
+        guns.primaryGuns = new List<Gun>(PrimaryGuns);
+        guns.secondaryGuns = new List<Gun>(SecondaryGuns);
+        guns.dealerGuns = new List<Gun>(DealerGuns);
+        guns.dealerRecipes = new List<Recipe>(SpecialRecipes);
+        var recipes = obj("StaticRecipeHolder", typeof(StaticRecipeHolder)).GetComponent<StaticRecipeHolder>();
+        recipes.commonRecipes = new List<Recipe>(CommonRecipes);
+        recipes.rareRecipes = new List<Recipe>(RareRecipes);
+        recipes.legendaryRecipes = new List<Recipe>(LegendaryRecipes);
+        var data = obj("PlayerDataManager", typeof(PlayerDataManager)).GetComponent<PlayerDataManager>();
+        data.unlockedPrimaryGuns = new List<string> { "AR", "Shotgun" };
+        data.unlockedSecondaryGuns = new List<string> { "Pistol" };
+        data.unlockedRecipes = new List<string>();
+        obj("DiscordActivitySetter", typeof(DiscordActivitySetter)).GetComponent<DiscordActivitySetter>().applicationId = "1000000000000000000";
+    }
+
     // A prefab: taken out of the scene before its components are added, so they never run
     public static GameObject Prefab(string name, params System.Type[] components)
     {

@@ -23,20 +23,7 @@ public static partial class GameScene
         Prefabs();
 
         // Holders and save data (the menu's holders come along when the game is started from it)
-        var guns = Obj("StaticGunHolder", null, typeof(StaticGunHolder)).GetComponent<StaticGunHolder>();
-        guns.primaryGuns = new List<Gun>(Assets.PrimaryGuns);
-        guns.secondaryGuns = new List<Gun>(Assets.SecondaryGuns);
-        guns.dealerGuns = new List<Gun>(Assets.DealerGuns);
-        guns.dealerRecipes = new List<Recipe>(Assets.SpecialRecipes);
-        var recipes = Obj("StaticRecipeHolder", null, typeof(StaticRecipeHolder)).GetComponent<StaticRecipeHolder>();
-        recipes.commonRecipes = new List<Recipe>(Assets.CommonRecipes);
-        recipes.rareRecipes = new List<Recipe>(Assets.RareRecipes);
-        recipes.legendaryRecipes = new List<Recipe>(Assets.LegendaryRecipes);
-        var data = Obj("PlayerDataManager", null, typeof(PlayerDataManager)).GetComponent<PlayerDataManager>();
-        data.unlockedPrimaryGuns = new List<string> { "AR", "Shotgun" };
-        data.unlockedSecondaryGuns = new List<string> { "Pistol" };
-        data.unlockedRecipes = new List<string>();
-        Obj("DiscordActivitySetter", null, typeof(DiscordActivitySetter)).GetComponent<DiscordActivitySetter>().applicationId = "1000000000000000000";
+        Assets.Holders((name, type) => Obj(name, null, type));
 
         Hud();
         Player();

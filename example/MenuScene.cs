@@ -15,21 +15,8 @@ public static class MenuScene
         roots = new List<GameObject>();
 
         // Holders and save data
-        var holder = Obj("StaticGunHolder", null, typeof(StaticGunHolder)).GetComponent<StaticGunHolder>();
-        holder.primaryGuns = new List<Gun>(Assets.PrimaryGuns);
-        holder.secondaryGuns = new List<Gun>(Assets.SecondaryGuns);
-        holder.dealerGuns = new List<Gun>(Assets.DealerGuns);
-        holder.dealerRecipes = new List<Recipe>(Assets.SpecialRecipes);
-        var recipes = Obj("StaticRecipeHolder", null, typeof(StaticRecipeHolder)).GetComponent<StaticRecipeHolder>();
-        recipes.commonRecipes = new List<Recipe>(Assets.CommonRecipes);
-        recipes.rareRecipes = new List<Recipe>(Assets.RareRecipes);
-        recipes.legendaryRecipes = new List<Recipe>(Assets.LegendaryRecipes);
-        var data = Obj("PlayerDataManager", null, typeof(PlayerDataManager)).GetComponent<PlayerDataManager>();
-        data.unlockedPrimaryGuns = new List<string> { "AR", "Shotgun" };
-        data.unlockedSecondaryGuns = new List<string> { "Pistol" };
-        data.unlockedRecipes = new List<string>();
+        Assets.Holders((name, type) => Obj(name, null, type));
         Obj("SetDifficulty", null, typeof(SetDifficulty));
-        Obj("DiscordActivitySetter", null, typeof(DiscordActivitySetter)).GetComponent<DiscordActivitySetter>().applicationId = "1000000000000000000";
 
         // Camera and the points it eases to
         var cam = Obj("Main Camera", null, typeof(Camera));
