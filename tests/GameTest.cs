@@ -51,6 +51,25 @@ public abstract class GameTest : IDisposable
         Host.Frame();
     }
 
+    protected static WaveManager Waves => Find<WaveManager>();
+
+    protected static void RunUntil(Func<bool> done, float seconds = 20)
+    {
+        for (float t = 0; t < seconds && !done(); t += 1 / 60f) Host.Frame();
+        Assert.True(done());
+    }
+
+    // Kills every enemy, as shots would.
+    protected static void Kill() { foreach (var h in UnityEngine.Object.FindObjectsOfType<EnemyHealth>()) h.TakeDamage(h.health); }
+
+    // Kills the wave's enemies as they come until the next wave starts, then lets it spawn.
+    protected static void NextWave()
+    {
+        int wave = Waves.waveCount;
+        RunUntil(() => { Kill(); return Waves.waveCount > wave; });
+        Host.Run(7);
+    }
+
     protected void AssertNoException() => Assert.DoesNotContain("Exception", Log.ToString());
 
     public void Dispose()

@@ -8,25 +8,8 @@ using Op = Recipe.EffectType;
 
 public class PlayerTests : GameTest
 {
-    static WaveManager Waves => Find<WaveManager>();
     static string Text(string path) => GameObject.Find(path).GetComponent<TextMeshProUGUI>().text;
     static float Flat(Rigidbody rb) => new Vector3(rb.velocity.x, 0, rb.velocity.z).magnitude;
-
-    static void RunUntil(Func<bool> done, float seconds = 20)
-    {
-        for (float t = 0; t < seconds && !done(); t += 1 / 60f) Host.Frame();
-        Assert.True(done());
-    }
-
-    static void Kill() { foreach (var h in UnityEngine.Object.FindObjectsOfType<EnemyHealth>()) h.TakeDamage(h.health); }
-
-    // Kills the wave's enemies, as shots would, until the next wave starts, then lets it spawn.
-    static void NextWave()
-    {
-        int wave = Waves.waveCount;
-        RunUntil(() => { Kill(); return Waves.waveCount > wave; });
-        Host.Run(7);
-    }
 
     [Fact] // WASD moves, Shift sprints, Space jumps from the ground only, C slides; speed stays under the maximum; the mouse turns the view.
     public void Job11_Moving()

@@ -6,24 +6,7 @@ using Xunit;
 
 public class WaveTests : GameTest
 {
-    static WaveManager Waves => Find<WaveManager>();
     static Enemy[] Foes => UnityEngine.Object.FindObjectsOfType<Enemy>();
-
-    static void RunUntil(Func<bool> done, float seconds = 20)
-    {
-        for (float t = 0; t < seconds && !done(); t += 1 / 60f) Host.Frame();
-        Assert.True(done());
-    }
-
-    static void Kill() { foreach (var h in UnityEngine.Object.FindObjectsOfType<EnemyHealth>()) h.TakeDamage(h.health); }
-
-    // Kills the wave's enemies (as shots would) as they come, until the next wave has spawned.
-    static void NextWave()
-    {
-        int wave = Waves.waveCount;
-        RunUntil(() => { Kill(); return Waves.waveCount > wave; });
-        Host.Run(6);
-    }
 
     [Fact] // Wave 1 spawns out of the player's sight; a cleared wave starts the next; "chilli" + Enter switches the enemy set.
     public void Job05_Waves()
