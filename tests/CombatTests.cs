@@ -83,7 +83,7 @@ public class CombatTests : GameTest
             Host.AnimationEvent(w.currentWeapon.GetComponent<ShotgunReloading>(), "LoadShell");
             Host.Frame();
             Assert.Equal((i, 36 - i), (w.currentGun.clip, w.currentGun.stash));
-            Assert.Equal(i < 6, w.currentGun.isReloading && anim.GetBool("Reload"));
+            Assert.Equal((i < 6, i < 6), (w.currentGun.isReloading, anim.GetBool("Reload")));
         }
         AssertNoException();
     }

@@ -19,6 +19,9 @@ public class PlayerTests : GameTest
         var move = Find<PlayerMovement>();
         var rb = move.GetComponent<Rigidbody>();
         var stats = Find<PlayerStatsManager>().currentStats;
+        var slow = ScriptableObject.CreateInstance<Recipe>();
+        slow.playerNumberbasedEffect.Add(new PlayerNumberbasedEffect { effect = PlayerNumberbasedEffect.Effect.Player_Max_Speed, type = Op.Minus, amount = 6 });
+        Find<RecipeManager>().AddRecipe(slow);
         float top = 0;
         void Run(float s) { for (int i = (int)(s * 60); i > 0; i--) { Host.Frame(); top = Math.Max(top, Flat(rb)); } }
 
