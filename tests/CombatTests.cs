@@ -22,7 +22,7 @@ public class CombatTests : GameTest
 
     static void Give(string recipe, int times)
     {
-        var r = Assets.RareRecipes.Find(x => x.name == recipe);
+        var r = Assets.RareRecipes.Concat(Assets.LegendaryRecipes).First(x => x.name == recipe);
         for (int i = 0; i < times; i++) Find<RecipeManager>().AddRecipe(r);
     }
 
@@ -140,7 +140,7 @@ public class CombatTests : GameTest
         AssertNoException();
     }
 
-    [Fact] // With frost, then fire recipes, hits freeze and then burn the enemy.
+    [Fact] // With frost, fire, then shock recipes, hits freeze, burn, then shock the enemy.
     public void Job14_StatusEffects()
     {
         LoadGame();
@@ -162,6 +162,16 @@ public class CombatTests : GameTest
         int done = dead.DamageDone;
         Host.Run(1.05f);
         Assert.Equal(done + PlayerEffectManager.fire_damage, dead.DamageDone);
+
+        var recipes = Find<RecipeManager>();
+        foreach (var r in recipes.playerRecipes.ToArray()) recipes.RemoveRecipe(r);
+        Give("Popping Candy", 5);
+        var cam = Find<Weapon>().cam;
+        Object.FindObjectsOfType<EnemyHealth>().First(e => e != foe).transform.position = cam.position + cam.forward * 4 - Vector3.up;
+        Host.Run(0.3f);
+        done = dead.DamageDone;
+        Click();
+        Assert.Equal(done + 18 + PlayerEffectManager.electricity_damage, dead.DamageDone);
         AssertNoException();
     }
 
