@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
+using static SceneParts;
 
 // The game's prefabs: rewards, icons, enemies and bosses with their projectiles, and the objectives.
 public static partial class GameScene

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using static SceneParts;
 
 // The game's HUD and menus: Canvas with the UIManager's references, the recipe choice, pause and death screen.
 public static partial class GameScene
@@ -112,19 +113,7 @@ public static partial class GameScene
         var pause = UI("PauseMenu", null, typeof(Animator), typeof(PauseMenu)).GetComponent<PauseMenu>();
         var panel = Off(UI("Panel", pause.gameObject));
         foreach (var name in new[] { "Resume", "Restart", "Quit" }) UI(name, panel, typeof(Button));
-        var options = UI("Options", pause.gameObject, typeof(Options)).GetComponent<Options>();
-        pause.options = options.gameObject;
-        options.sens_ui = Text("Sens", options.gameObject);
-        options.fov_ui = Text("Fov", options.gameObject);
-        options.damageNumberSize_ui = Text("DamageNumberSize", options.gameObject);
-        options.sensSlider = Slider("SensSlider", options.gameObject, 10, 500, 175);
-        options.fovSlider = Slider("FovSlider", options.gameObject, 60, 120, 90);
-        options.damageNumberSizeSlider = Slider("DamageNumberSizeSlider", options.gameObject, 5, 30, 13);
-        options.playerStatsToggle = UI("PlayerStats", options.gameObject, typeof(Toggle)).GetComponent<Toggle>();
-        options.qualityDropdown = UI("Quality", options.gameObject, typeof(TMP_Dropdown)).GetComponent<TMP_Dropdown>();
-        options.qualityDropdown.AddOptions(new List<string> { "Low", "Medium", "High" });
-        options.resolutionDropdown = UI("Resolution", options.gameObject, typeof(TMP_Dropdown)).GetComponent<TMP_Dropdown>();
-        options.screenModeDropdown = UI("ScreenMode", options.gameObject, typeof(TMP_Dropdown)).GetComponent<TMP_Dropdown>();
+        pause.options = OptionsPanel(pause.gameObject).gameObject;
 
         // Death screen: outside the Canvas, which it hides
         var death = UI("DeathScreen", null, typeof(DeathScreen)).GetComponent<DeathScreen>();

@@ -1,17 +1,16 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using EZCameraShake;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
+using static SceneParts;
 
 // Build index 1: the game. Managers, HUD, the player, the arena with its spawn points, bench and dealer,
 // and the prefabs of enemies, bosses, objectives and rewards.
 public static partial class GameScene
 {
     public const int EnemyLayer = 7, GroundLayer = 8, PlayerLayer = 9, NoRay = 2;
-    static List<GameObject> roots;
     static GameObject canvas, player;
     static UIManager ui;
 
@@ -252,50 +251,5 @@ public static partial class GameScene
         box.center = center;
         box.size = size;
         go.layer = NoRay;
-    }
-
-    // A scene object (a root stays inactive until every field is set), or a part of a prefab
-    static GameObject Obj(string name, GameObject parent, params Type[] components)
-    {
-        bool rect = Array.IndexOf(components, typeof(RectTransform)) >= 0;
-        var go = rect ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
-        if (parent) go.transform.SetParent(parent.transform);
-        else { go.SetActive(false); roots.Add(go); }
-        go.transform.localPosition = Vector3.zero;
-        foreach (var c in components) if (c != typeof(RectTransform)) go.AddComponent(c);
-        return go;
-    }
-
-    static GameObject UI(string name, GameObject parent, params Type[] components)
-    {
-        var all = new List<Type>(components) { typeof(RectTransform) };
-        return Obj(name, parent, all.ToArray());
-    }
-
-    static TextMeshProUGUI Text(string name, GameObject parent) => UI(name, parent, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
-
-    static Slider Slider(string name, GameObject parent, float min, float max, float value)
-    {
-        var s = UI(name, parent, typeof(Slider)).GetComponent<Slider>();
-        s.minValue = min;
-        s.maxValue = max;
-        s.value = value;
-        return s;
-    }
-
-    static GameObject At(GameObject go, float x, float y, float z) { go.transform.localPosition = V(x, y, z); return go; }
-    static GameObject Off(GameObject go) { go.SetActive(false); return go; }
-    static Vector3 V(float x, float y, float z) => new Vector3(x, y, z);
-
-    // Sets fields by name, private ones and those shared by the enemy scripts too
-    static T Set<T>(T target, params object[] fields)
-    {
-        for (int i = 0; i < fields.Length; i += 2)
-        {
-            var f = target.GetType().GetField((string)fields[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            var v = fields[i + 1];
-            f.SetValue(target, f.FieldType == typeof(LayerMask) ? (LayerMask)(int)v : f.FieldType.IsPrimitive ? Convert.ChangeType(v, f.FieldType) : v);
-        }
-        return target;
     }
 }
