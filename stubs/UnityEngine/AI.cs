@@ -3,7 +3,7 @@ namespace UnityEngine.AI
 {
     public class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, angularSpeed = 120f, acceleration = 8f;
+        public float speed = 3.5f;
         public bool isStopped;
         Vector3 target;
         bool hasTarget;

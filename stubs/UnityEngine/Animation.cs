@@ -21,11 +21,8 @@ namespace UnityEngine
         public bool GetBool(string name) => Get<bool>(name);
         public void SetFloat(string name, float value) => Set(name, value);
         public float GetFloat(string name) => Get<float>(name);
-        public void SetInteger(string name, int value) => Set(name, value);
-        public int GetInteger(string name) => Get<int>(name);
         // A trigger stays set (GetBool reads it) until reset, as no transition consumes it.
         public void SetTrigger(string name) => Set(name, true);
-        public void ResetTrigger(string name) => Set(name, false);
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => state = stateName;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = state };

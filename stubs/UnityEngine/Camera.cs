@@ -29,8 +29,6 @@ namespace UnityEngine
         Vector3 Through(Vector3 screen) =>
             transform.forward + (transform.right * (screen.x - Screen.width * 0.5f) + transform.up * (screen.y - Screen.height * 0.5f)) / Focal;
 
-        public Vector3 ScreenToWorldPoint(Vector3 position) => transform.position + Through(position) * position.z;
-
         public Ray ScreenPointToRay(Vector3 pos) => new Ray(transform.position, Through(pos));
     }
 }

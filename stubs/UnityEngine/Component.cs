@@ -52,7 +52,6 @@ namespace UnityEngine
             return Coroutine.Start(this, e, methodName);
         }
         public void StopCoroutine(string methodName) { foreach (var c in Coroutine.s_Running.Where(c => c.owner == this && c.name == methodName).ToList()) c.Stop(); }
-        public void StopAllCoroutines() => Coroutine.StopAll(this);
 
         // Invoke: queued calls by name at a scaled time, repeating when rate > 0
         internal class Inv { public MonoBehaviour target; public string name; public double at; public float rate; }

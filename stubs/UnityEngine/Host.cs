@@ -16,7 +16,7 @@ namespace UnityEngine
         public static void Frame(float dt = 1 / 60f)
         {
             Time.frameCount++;
-            Time.s_Unscaled = dt; Time.s_Realtime += dt;
+            Time.s_Realtime += dt;
             Time.s_Delta = dt * Time.timeScale; Time.s_Time += Time.s_Delta;
             Input.BeginFrame();
             GameObject.Broadcast(null, true);

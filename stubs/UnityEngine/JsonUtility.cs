@@ -10,7 +10,6 @@ namespace UnityEngine
     public static class JsonUtility
     {
         static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions { TypeInfoResolver = new DefaultJsonTypeInfoResolver { Modifiers = { Fields } } };
-        static readonly JsonSerializerOptions s_Pretty = new JsonSerializerOptions(s_Options) { WriteIndented = true };
 
         static void Fields(JsonTypeInfo info)
         {
@@ -28,7 +27,7 @@ namespace UnityEngine
                     }
         }
 
-        public static string ToJson(object obj, bool prettyPrint = false) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? s_Pretty : s_Options);
+        public static string ToJson(object obj) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), s_Options);
         public static T FromJson<T>(string json)
         {
             try { return JsonSerializer.Deserialize<T>(json, s_Options); }

@@ -29,6 +29,5 @@ namespace TMPro
         public void ClearOptions() => options.Clear();
         public void AddOptions(List<OptionData> add) => options.AddRange(add);
         public void AddOptions(List<string> names) => AddOptions(names.ConvertAll(n => new OptionData(n)));
-        public void RefreshShownValue() { }
     }
 }

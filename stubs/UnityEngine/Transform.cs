@@ -95,7 +95,6 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers) => localRotation = m_LR * Quaternion.Euler(eulers);
         public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
         public void Rotate(Vector3 axis, float angle) => localRotation = m_LR * Quaternion.AngleAxis(angle, axis);
-        public void Translate(Vector3 translation) => position += TransformDirection(translation);
     }
 
     public class RectTransform : Transform
