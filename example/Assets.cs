@@ -41,6 +41,10 @@ public static class Assets
         var pistol = MakeGun("Pistol", GunType.SMG, LoadoutButtonType.Secondary, 12, 60, 30, 1, 0, 0.2f, 1.2f, 15f, 4f, 70f, 2f);
         var revolver = MakeGun("Revolver", GunType.SMG, LoadoutButtonType.Secondary, 6, 36, 60, 1, 0, 0.5f, 2.5f, 10f, 2f, 65f, 4f);
         var machinePistol = MakeGun("Machine Pistol", GunType.SMG, LoadoutButtonType.Secondary, 18, 90, 14, 1, 1, 0.08f, 1.4f, 35f, 15f, 70f, 1f);
+        // The revolver is scoped: Weapon switches its scope's camera on when it is equipped
+        var scope = revolver.model.AddComponent<SniperCamera>();
+        scope.sniperCam = Child(revolver.model.transform.Find("Anchor/Design").gameObject, "ScopeCamera", Vector3.zero, typeof(Camera)).GetComponent<Camera>();
+        scope.sniperCam.gameObject.SetActive(false);
         PrimaryGuns = new List<Gun> { ar, smg, shotgun, lmg };
         SecondaryGuns = new List<Gun> { pistol, revolver, machinePistol };
         DealerGuns = new List<Gun> { smg, lmg, revolver, machinePistol };
@@ -168,6 +172,8 @@ public static class Assets
         var anchor = Child(g.model, "Anchor", Vector3.zero);
         var design = Child(anchor, "Design", Vector3.zero, typeof(MeshRenderer));
         Child(design, "ShootPoint", new Vector3(0, 0.05f, 0.5f));
+        // The shotgun's reload clip loads a shell each time round, while the Animator's "Reload" stays on
+        if (type == GunType.Shotgun) SceneParts.Animate(g.model, "Reload", reload, (reload, "LoadShell", null));
         var states = Child(g.model, "States", Vector3.zero);
         Child(states, "HIP", Vector3.zero);
         Child(states, "ADS", new Vector3(-0.2f, 0.05f, -0.1f));

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
@@ -7,7 +8,7 @@ using static SceneParts;
 // The game's prefabs: rewards, icons, enemies and bosses with their projectiles, and the objectives.
 public static partial class GameScene
 {
-    static GameObject token, beanBuck, damageNumber, icon, bullet, chef, cook, chilli, megaWatt, sushiSamurai, blastinBaker, capture, cookOff, taco;
+    static GameObject token, beanBuck, damageNumber, icon, bossBar, bullet, chef, cook, chilli, megaWatt, sushiSamurai, blastinBaker, capture, cookOff, taco;
 
     static void Prefabs()
     {
@@ -19,9 +20,12 @@ public static partial class GameScene
         Set(beanBuck.GetComponent<BeanBuckEffect>(), "UpwardForce", 5, "ForwardForce", 2, "delay", 1, "speed", 10);
         damageNumber = Assets.Prefab("DamageNumber", typeof(RectTransform), typeof(DamageNumber));
         Text("DamageNumber", damageNumber);
-        // Follows a target on screen; Icon/Slider is a boss's health bar
+        // Follows a target on screen, shown beyond maxDistance; a boss's health bar (Icon/Slider) at any distance
         icon = Assets.Prefab("Icon", typeof(RectTransform), typeof(ButtonFollowObject));
-        UI("Slider", UI("Icon", icon, typeof(Image)), typeof(Slider));
+        UI("Icon", icon, typeof(Image));
+        bossBar = Assets.Prefab("BossBar", typeof(RectTransform), typeof(ButtonFollowObject));
+        bossBar.GetComponent<ButtonFollowObject>().maxDistance = -1;
+        UI("Slider", UI("Icon", bossBar, typeof(Image)), typeof(Slider));
 
         // Projectiles, hitboxes and zones
         bullet = Shot("EnemyBullet", false, Assets.Prefab("BulletHit"));
@@ -35,8 +39,9 @@ public static partial class GameScene
         Zone(slash, V(0, 0, 0), V(2, 1, 0.5f));
         slash.GetComponent<Rigidbody>().useGravity = false;
         Set(slash.GetComponent<HitBoxDamage>(), "nonEnemy", true, "dmg", 20);
-        var fist = Assets.Prefab("BigFist", typeof(DamageTrigger), typeof(DestroyMe));
-        Set(fist.GetComponent<DamageTrigger>(), "size", 2.5f, "damage", 20);
+        var fist = Assets.Prefab("BigFist", typeof(BoxCollider), typeof(HitBoxDamage), typeof(DestroyMe));
+        Zone(fist, V(0, 1, 0), V(2.5f, 2, 2.5f));
+        Set(fist.GetComponent<HitBoxDamage>(), "nonEnemy", true, "dmg", 20);
         fist.GetComponent<DestroyMe>().destroyTime = 3;
         var dough = Aoe("Dough", "Slow");
         dough.transform.SetParent(fist.transform);
@@ -46,18 +51,24 @@ public static partial class GameScene
         // Enemies: a ranged chef, a melee cook, and the chilli that leaves fire behind
         chef = Foe("Chef", typeof(Enemy), 60, 25, 0, 15, 10, bullet).gameObject;
         Set(chef.GetComponent<Enemy>(), "predictionShots", true, "accuracy", 0.5f, "muzzle", Assets.MuzzleFlash, "muzzlePoint", chef.transform.Find("AttackPoint"));
-        cook = Foe("Cook", typeof(Enemy), 80, 30, 0, 15, 2.5f, hitBox).gameObject;
+        cook = Foe("Cook", typeof(Enemy), 80, 30, 0, 15, 1.5f, hitBox).gameObject;
         Set(cook.GetComponent<Enemy>(), "isMelee", true, "damage", 15);
         chilli = Foe("Chilli", typeof(Enemy), 60, 35, 1, 15, 10, chilliShot).gameObject;
         Set(chilli.GetComponent<Enemy>(), "accuracy", 0.8f, "upwardForce", 3);
 
-        // Bosses: line of sight, health bar icon, and their own attacks
+        // Bosses: line of sight, health bar icon, and their own attacks, each ending with FinishAttack and CanWalkAgain
         megaWatt = Boss("MegaWatt", typeof(MegaWatt), bullet);
+        Attack(megaWatt, "Attack1", 3, (0.2f, "StartAttack1", null), (0.2f, "CoolSFX", null), (2.5f, "StopAttack1", null));
+        Attack(megaWatt, "Attack2", 1, (0.5f, "ThrowAtPlayer", null));
         Set(megaWatt.GetComponent<MegaWatt>(), "laser", Assets.Prefab("Laser", typeof(LineRenderer)), "head", Obj("LaserHead", megaWatt).transform,
             "canBeShot", ~(1 << NoRay | 1 << EnemyLayer), "timeBetweenDamage", 0.5f, "laserDamage", 10, "Attack1SFX", sfx);
         sushiSamurai = Boss("Sushi Samurai", typeof(SushiSamurai), bullet);
+        Attack(sushiSamurai, "Attack1", 1, (0.5f, "SlashAtPlayer", null));
+        Attack(sushiSamurai, "Attack2", 1, (0.5f, "ThrowAtPlayer", null));
         Set(sushiSamurai.GetComponent<SushiSamurai>(), "slash", slash, "slashPoint", sushiSamurai.transform.Find("AttackPoint"), "slashForwardForce", 15, "Attack1SFX", sfx, "Attack2SFX", sfx);
         blastinBaker = Boss("Blastin Baker", typeof(BlastinBaker), bullet);
+        Attack(blastinBaker, "Attack1", 1, (0.5f, "ThrowAtPlayer", null));
+        Attack(blastinBaker, "Attack2", 3.5f, (0.2f, "StartSpawningBigFists", null), (0.2f, "Attack2SFXMake", null), (3, "StopSpawningBigFists", null));
         Set(blastinBaker.GetComponent<BlastinBaker>(), "missile", fist, "missileCooldown", 1, "missileRange", 12, "Attack1SFX", sfx, "Attack2SFX", sfx);
 
         Objectives();
@@ -79,6 +90,8 @@ public static partial class GameScene
         h.damageNumberPrefab = damageNumber;
         At(Obj("Effects", e), 0, 1, 0);
         At(Obj("HitBox", e, typeof(EnemyHitBox)), 0, 1.6f, 0).GetComponent<EnemyHitBox>().enemy = h;
+        // The attack clip throws, then lets the enemy walk again
+        if (brain == typeof(Enemy)) Animate(e, "Attack", 0.8f, (0.4f, "ThrowAtPlayer", null), (0.8f, "CanWalkAgain", null));
         return Set(e.AddComponent(brain), "speed", 3.5f, "sprintSpeed", 6, "anim", e.GetComponent<Animator>(), "whatIsGround", 1 << GroundLayer,
             "whatIsPlayer", 1 << PlayerLayer, "walkPointRange", 10, "timeBetweenAttacks", 2, "sightRange", sight, "attackRange", attack,
             "attackPoint", At(Obj("AttackPoint", e), 0, 1.2f, 1.2f).transform, "lookAtThing", At(Obj("LookAt", e), 0, 1.6f, 0).transform,
@@ -92,10 +105,13 @@ public static partial class GameScene
         los.rayDistance = 40;
         Set(c, "los", los);
         var bar = c.gameObject.AddComponent<BossIcon>();
-        bar.icon = icon;
+        bar.icon = bossBar;
         bar.targetObject = At(Obj("IconPoint", c.gameObject, typeof(MeshRenderer)), 0, 3, 0).transform;
         return c.gameObject;
     }
+
+    static void Attack(GameObject boss, string name, float length, params (float, string, object)[] events) =>
+        Animate(boss, name, length, events.Append((length, "FinishAttack", null)).Append((length, "CanWalkAgain", null)).ToArray());
 
     // An enemy projectile: a chilli one leaves its hit effect after a delay instead of hurting
     static GameObject Shot(string name, bool chilli, GameObject hit)

@@ -26,15 +26,15 @@ public static partial class GameScene
         ui.ui_currentArmor = Text("Current", armor);
         ui.ui_maxArmor = Text("Max", armor);
         ui.pizzaBoxes_ui = Text("PizzaBoxes", hud);
-        ui.pizzaBoxes_alert = Off(UI("NoPizzaBoxes", hud, typeof(DisableMe)));
-        ui.pizzaBoxes_alertMoreAmmo = Off(UI("MoreAmmo", hud, typeof(DisableMe)));
+        ui.pizzaBoxes_alert = Brief(Off(UI("NoPizzaBoxes", hud)), 1.5f);
+        ui.pizzaBoxes_alertMoreAmmo = Brief(Off(UI("MoreAmmo", hud)), 1.5f);
         ui.ui_wave = Text("Wave", hud);
         ui.wave_anim = ui.ui_wave.gameObject.AddComponent<Animation>();
         ui.crosshair = UI("Crosshair", hud, typeof(Image));
-        ui.hitMarker = Off(UI("HitMarker", hud, typeof(Image), typeof(Animator), typeof(DisableMe)));
-        ui.hurt1 = Off(UI("Hurt1", canvas, typeof(Image), typeof(DisableMe)));
+        ui.hitMarker = Brief(Off(UI("HitMarker", hud, typeof(Image))), 0.2f);
+        ui.hurt1 = Brief(Off(UI("Hurt1", canvas, typeof(Image))), 0.5f);
         ui.hurt2 = UI("Hurt2", canvas, typeof(Image));
-        ui.hurtArmor = Off(UI("HurtArmor", canvas, typeof(Image), typeof(DisableMe)));
+        ui.hurtArmor = Brief(Off(UI("HurtArmor", canvas, typeof(Image))), 0.5f);
         ui.ui_capture = Off(UI("Capture", canvas));
         ui.ui_captureSlider = Slider("Slider", ui.ui_capture, 0, 1, 0);
         ui.ui_captureTitle = Text("Title", ui.ui_capture);
@@ -43,14 +43,14 @@ public static partial class GameScene
         // One intro a boss, named after its introName; its clip ends with BossIntro.EndIntro(introName)
         ui.bossIntroParent = UI("BossIntros", canvas).transform;
         foreach (var name in new[] { "MegaWatt", "Sushi Samurai", "Blastin Baker" })
-            Off(UI(name, ui.bossIntroParent.gameObject, typeof(Animator), typeof(BossIntro)));
+            Animate(Off(UI(name, ui.bossIntroParent.gameObject, typeof(Animator), typeof(BossIntro))), "", 3, (3, "EndIntro", name));
 
         // Points and bean bucks, looked up by path
         var points = UI("Points", canvas);
         Text("Points", points);
-        Text("NewPoints", UI("NewPoints", points, typeof(DisableMe)));
+        Text("NewPoints", Brief(UI("NewPoints", points), 1));
         Text("BeanBucks", points);
-        Text("NewPoints", UI("NewBeanBucks", points, typeof(DisableMe)));
+        Text("NewPoints", Brief(UI("NewBeanBucks", points), 1));
         var aoe = UI("AOE UI", canvas);
         Off(UI("Fire", aoe, typeof(Image)));
         Off(UI("Slow", aoe, typeof(Image)));

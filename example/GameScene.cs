@@ -76,6 +76,7 @@ public static partial class GameScene
         w.melee.GetComponent<DestroyMe>().destroyTime = 0.66f;
         var melee = w.melee.GetComponent<Melee>();
         melee.hitBoxParent = At(Obj("HitBoxParent", w.melee), 0, 0, 1).transform;
+        Animate(w.melee, "", 0.66f, (0.25f, "Hit", null));
         melee.hitBox = Assets.Prefab("MeleeHitBox", typeof(Melee_HitBox));
         Set(melee.hitBox.GetComponent<Melee_HitBox>(), "size", 1.5f, "damage", 50);
 
@@ -150,11 +151,11 @@ public static partial class GameScene
         waves.cookOffSpawns = Points("CookOff", 3, 18, 5, -18, -5, 5, -18, -5, 18);
         waves.moveEvents = Points("Bench", 0, -8, 8, 8, -8);
         var alert = gm.GetComponent<Alert>();
-        alert.alert = Off(UI("Alert", canvas, typeof(DisableMe)));
+        alert.alert = Brief(Off(UI("Alert", canvas)), 2);
         alert.title = Text("Title", alert.alert);
         alert.goodSFX = Off(Obj("GoodSFX", gm, typeof(AudioSource)));
         alert.badSFX = Off(Obj("BadSFX", gm, typeof(AudioSource)));
-        Obj("ChackRallara", null, typeof(ChackRallara)).GetComponent<ChackRallara>().text = Text("Chilli", Off(UI("Chilli", canvas, typeof(DisableMe))));
+        Obj("ChackRallara", null, typeof(ChackRallara)).GetComponent<ChackRallara>().text = Brief(Off(UI("Chilli", canvas, typeof(TextMeshProUGUI))), 2).GetComponent<TextMeshProUGUI>();
 
         // Upgrade bench: stand in its trigger and press E, then click Pizza or Coffee and Buy
         var bench = At(Obj("UpgradeBench", null, typeof(UpgradeBench), typeof(Animator), typeof(BoxCollider)), -8, 0, 8);
@@ -181,6 +182,7 @@ public static partial class GameScene
         Dealer();
 
         var turret = At(Obj("Turret", null, typeof(Turret), typeof(Animation)), -20, 0, -20).GetComponent<Turret>();
+        Animate(turret.gameObject, "Shoot", 0.5f, (0.3f, "Shoot", null));
         turret.Head = At(Obj("Head", turret.gameObject), 0, 1.5f, 0).transform;
         turret.attackPoint = turret.muzzlePoint = At(Obj("AttackPoint", turret.Head.gameObject), 0, 0, 1).transform;
         turret.projectile = bullet;
@@ -208,6 +210,7 @@ public static partial class GameScene
         var dealer = At(Obj("Dealer", null, typeof(Dealer)), 8, 0, 8).GetComponent<Dealer>();
         var stand = Off(Obj("Stand", dealer.gameObject, typeof(Animator), typeof(DisableMe), typeof(MeshRenderer), typeof(BoxCollider), typeof(DealerStand)));
         Zone(stand, V(0, 1.5f, 0), V(3, 3, 3));
+        Animate(stand, "Outro", 1, (1, "Disable", null));
         var ds = stand.GetComponent<DealerStand>();
         ds.Dealer = dealer;
         ds.Check = Off(Obj("Check", stand));

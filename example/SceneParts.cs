@@ -40,6 +40,21 @@ public static class SceneParts
         return s;
     }
 
+    // Gives the object's Animator (or Animation) a clip: its name ("" for the entry clip), length and events
+    public static GameObject Animate(GameObject go, string name, float length, params (float time, string method, object arg)[] events)
+    {
+        Host.Clips(go.GetComponent<Animator>() ?? (Behaviour)go.GetComponent<Animation>(), new Clip(name, length, events));
+        return go;
+    }
+
+    // An object the game shows by switching it on: its entry clip ends by hiding it again (DisableMe)
+    public static GameObject Brief(GameObject go, float seconds)
+    {
+        go.AddComponent<Animator>();
+        go.AddComponent<DisableMe>();
+        return Animate(go, "", seconds, (seconds, "Disable", null));
+    }
+
     public static GameObject At(GameObject go, float x, float y, float z) { go.transform.localPosition = V(x, y, z); return go; }
     public static GameObject Off(GameObject go) { go.SetActive(false); return go; }
     public static Vector3 V(float x, float y, float z) => new Vector3(x, y, z);

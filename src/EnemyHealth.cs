@@ -25,7 +25,8 @@ public class EnemyHealth : MonoBehaviour
 
     public void TakeDamage(int damage)
     {
-        DeathScreen deathScreen = FindObjectOfType<GameManager>().deathScreen;
+        GameManager gameMan = FindObjectOfType<GameManager>();
+        DeathScreen deathScreen = gameMan.deathScreen;
         health -= damage;
         deathScreen.DamageDone += damage;
         if (damage > deathScreen.MostDamageDone)
@@ -35,6 +36,7 @@ public class EnemyHealth : MonoBehaviour
         {
             dead = true;
             deathScreen.Kills++;
+            gameMan.enemies.Remove(gameObject);
 
             // The points drop as tokens of the sizes PointEffect shows, largest first.
             int pointsLeft = pointsToGive;

@@ -8,6 +8,6 @@ public class GameManager : MonoBehaviour
     public DeathScreen deathScreen;
 
     [Header("Enemies Active")]
-    // Enemies add themselves in Awake, WaveManager clears the list each wave.
+    // Enemies add themselves in Awake and leave it when they die; WaveManager clears the list each wave.
     public List<GameObject> enemies = new List<GameObject>();
 }

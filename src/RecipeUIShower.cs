@@ -22,14 +22,17 @@ public class RecipeUIShower : MonoBehaviour
         // Special recipes cost bean bucks, the rest points.
         cost.text = (recipe.rarity == Recipe.Rarity.Special ? "b " : "p ") + recipe.cost;
 
-        // One line per effect: its explanation, else what it changes and by how much.
+        // One line per effect: its explanation, else what it changes and by how much, green when good, red when bad.
         List<string> lines = new List<string>();
         foreach (PlayerNumberbasedEffect e in recipe.playerNumberbasedEffect)
-            lines.Add(string.IsNullOrEmpty(e.optinalExplination) ? e.effect + " " + e.type + " " + e.amount : e.optinalExplination);
+            lines.Add(Mark(e.goodOrBad, string.IsNullOrEmpty(e.optinalExplination) ? e.effect + " " + e.type + " " + e.amount : e.optinalExplination));
         foreach (GunNumberBasedEffect e in recipe.gunNumberBasedEffect)
-            lines.Add(string.IsNullOrEmpty(e.optinalExplination) ? e.effect + " " + e.type + " " + e.amount : e.optinalExplination);
+            lines.Add(Mark(e.goodOrBad, string.IsNullOrEmpty(e.optinalExplination) ? e.effect + " " + e.type + " " + e.amount : e.optinalExplination));
         foreach (StatusEffect e in recipe.statusEffects)
-            lines.Add(string.IsNullOrEmpty(e.optinalExplination) ? e.effect + " " + e.type + " " + e.amount : e.optinalExplination);
+            lines.Add(Mark(e.goodOrBad, string.IsNullOrEmpty(e.optinalExplination) ? e.effect + " " + e.type + " " + e.amount : e.optinalExplination));
         effects.text = string.Join("\n", lines);
     }
+
+    static string Mark(Recipe.GoodOrBad goodOrBad, string line) =>
+        (goodOrBad == Recipe.GoodOrBad.Postive ? "<color=green>" : "<color=red>") + line + "</color>";
 }

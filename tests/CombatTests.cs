@@ -28,9 +28,10 @@ public class CombatTests : GameTest
 
     static string Shown(UIManager ui) => ui.bossIconParent.GetComponentInChildren<DamageNumber>().transform.Find("DamageNumber").GetComponent<TMPro.TextMeshProUGUI>().text;
 
-    [Fact] // A click hits the enemy in view; R reloads; 2 and the wheel swap guns; the right button aims.
+    [Fact] // A click hits the enemy in view; R reloads; 2 and the wheel swap guns, a scoped one switching its camera on; the right button aims.
     public void Job08_Shooting()
     {
+        PlayerPrefs.SetString("SecondaryWeapon", "Revolver");
         LoadGame();
         var w = Find<Weapon>();
         var ui = Find<UIManager>();
@@ -50,7 +51,8 @@ public class CombatTests : GameTest
         Assert.Equal((30, 119), (w.currentGun.clip, w.currentGun.stash));
 
         Tap(KeyCode.Alpha2);
-        Assert.Equal("Pistol", w.currentGun.name);
+        Assert.Equal("Revolver", w.currentGun.name);
+        Assert.True(w.currentWeapon.GetComponent<SniperCamera>().sniperCam.gameObject.activeInHierarchy);
         Host.Scroll(1);
         Host.Frame();
         Assert.Equal("AR", w.currentGun.name);
@@ -66,7 +68,7 @@ public class CombatTests : GameTest
         AssertNoException();
     }
 
-    [Fact] // An empty shotgun reloads one shell per LoadShell event until full.
+    [Fact] // An empty shotgun reloads one shell each time round its reload clip until full.
     public void Job08_ShotgunReloadsAShellAtATime()
     {
         PlayerPrefs.SetString("PrimaryWeapon", "Shotgun");
@@ -80,15 +82,16 @@ public class CombatTests : GameTest
         Assert.True(w.currentGun.isReloading && anim.GetBool("Reload"));
         for (int i = 1; i <= 6; i++)
         {
-            Host.AnimationEvent(w.currentWeapon.GetComponent<ShotgunReloading>(), "LoadShell");
-            Host.Frame();
+            Host.Run(0.45f);
+            Assert.Equal(i - 1, w.currentGun.clip);
+            Host.Run(0.05f);
             Assert.Equal((i, 36 - i), (w.currentGun.clip, w.currentGun.stash));
             Assert.Equal((i < 6, i < 6), (w.currentGun.isReloading, anim.GetBool("Reload")));
         }
         AssertNoException();
     }
 
-    [Fact] // F swings; the clip's Hit event damages the enemy within the hitbox's size only.
+    [Fact] // F swings; the swing's Hit damages the enemy within the hitbox's size only.
     public void Job09_Melee()
     {
         LoadGame();
@@ -97,8 +100,8 @@ public class CombatTests : GameTest
         int hp = foe.health;
         Tap(KeyCode.F);
         Assert.False(w.currentWeapon.activeSelf);
-        Host.AnimationEvent(Find<Melee>(), "Hit");
-        Host.Frame();
+        Assert.Equal(hp, foe.health);
+        Host.Run(0.25f);
         Assert.Equal(hp - 50, foe.health);
         Assert.All(Object.FindObjectsOfType<EnemyHealth>().Where(e => e != foe), e => Assert.Equal(e.maxHealth, e.health));
         Assert.Equal("50", Shown(Find<UIManager>()));
@@ -140,17 +143,25 @@ public class CombatTests : GameTest
         AssertNoException();
     }
 
-    [Fact] // With frost, fire, then shock recipes, hits freeze, burn, then shock the enemy.
+    [Fact] // With frost, fire, then shock recipes, hits freeze (still for the lifetime), burn, then shock the enemy.
     public void Job14_StatusEffects()
     {
         LoadGame();
         var foe = Foe(5);
+        var chef = foe.GetComponent<Enemy>();
         var agent = foe.GetComponent<NavMeshAgent>();
-        float speed = agent.speed;
+        var cam = Find<Weapon>().cam;
+        // How far the enemy chases the player in half a second
+        float Chase() { foe.transform.position = new Vector3(0, 0, 14); chef.enabled = agent.enabled = true; Host.Run(0.5f); chef.enabled = agent.enabled = false; return 14 - foe.transform.position.z; }
         Give("Ice Cream", 5);
         Click();
         Assert.NotNull(foe.GetComponentInChildren<Frost_Effect>());
-        Assert.True(agent.speed < speed);
+        Assert.InRange(Chase(), 0, 0.01f);
+        Host.Run(PlayerEffectManager.frost_lifetime);
+        Assert.Null(foe.GetComponentInChildren<Frost_Effect>());
+        Assert.Equal((3.5f, 6f), (chef.speed, chef.sprintSpeed));
+        Assert.InRange(Chase(), 2.7f, 3.3f);
+        foe.transform.position = cam.position + cam.forward * 5 - Vector3.up;
 
         Give("Chilli Flakes", 5);
         Host.Run(0.3f);
@@ -166,7 +177,6 @@ public class CombatTests : GameTest
         var recipes = Find<RecipeManager>();
         foreach (var r in recipes.playerRecipes.ToArray()) recipes.RemoveRecipe(r);
         Give("Popping Candy", 5);
-        var cam = Find<Weapon>().cam;
         Object.FindObjectsOfType<EnemyHealth>().First(e => e != foe).transform.position = cam.position + cam.forward * 4 - Vector3.up;
         Host.Run(0.3f);
         done = dead.DamageDone;

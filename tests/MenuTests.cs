@@ -16,8 +16,12 @@ public class MenuTests : GameTest
 
     static Slider SliderAt(string path) => GameObject.Find(path).GetComponent<Slider>();
 
+    // The program started afresh with the same data folder
     void StartMenu()
     {
+        Host.Reset();
+        Assets.Create();
+        Scenes.Register();
         LoadMenu();
         Host.Frame();
     }

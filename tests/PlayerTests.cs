@@ -76,24 +76,28 @@ public class PlayerTests : GameTest
         var ui = Find<UIManager>();
         var foes = UnityEngine.Object.FindObjectsOfType<Enemy>();
         foreach (var e in foes) { e.enabled = false; e.GetComponent<NavMeshAgent>().enabled = false; }
+        // One chef shoots from within its attack range; each shot waits for its hit
         var chef = foes[0];
         chef.transform.position = new Vector3(0, 0, 6);
-        chef.transform.rotation = Quaternion.Euler(0, 180, 0);
+        chef.enabled = true;
         int shots = 0;
-        void Shot() { Host.AnimationEvent(chef, "ThrowAtPlayer"); Host.Run(0.4f); shots++; }
+        void Shot() { int hp = player.health + player.armor; RunUntil(() => player.health + player.armor < hp, 3); Host.Run(0.4f); shots++; }
 
         Shot();
         Assert.Equal((100, 40), (player.health, player.armor));
         Assert.Equal(("100", "40"), (ui.ui_currentHealth.text, ui.ui_currentArmor.text));
         Assert.Equal(40, ui.ui_armorSlider.value, 0);
         Assert.True(ui.hurtArmor.activeSelf && !ui.hurt1.activeSelf);
-        while (player.health == 100 && shots < 10) Shot();
+        while (player.health == 100 && shots < 30) Shot();
         Assert.Equal(0, player.armor);
         Assert.InRange(player.health, 90, 99);
+        Shot();
+        Assert.InRange(player.health, 80, 89);
         Assert.True(ui.hurt1.activeSelf);
         Assert.Equal(player.health.ToString(), ui.ui_currentHealth.text);
         Assert.Equal(player.health, ui.ui_healthSlider.value, 0);
         Assert.True(ui.hurt2.GetComponent<UnityEngine.UI.Image>().color.a > 0);
+        chef.enabled = false;
         Host.Run(9.5f);
         Assert.Equal(0, player.armor);
         Host.Run(1);
@@ -103,8 +107,9 @@ public class PlayerTests : GameTest
         int dealt = kill.health;
         kill.TakeDamage(dealt);
         Host.Run(2);
+        chef.enabled = true;
         var death = Find<DeathScreen>();
-        while (!death.transform.GetChild(0).gameObject.activeSelf && shots < 30) Shot();
+        while (!death.transform.GetChild(0).gameObject.activeSelf && shots < 60) Shot();
         var timer = Find<Timer>();
         float alive = timer.elapsedTime;
         Host.Run(1);
@@ -150,6 +155,11 @@ public class PlayerTests : GameTest
         Assert.Equal((s.primaryWeaponClipSize, (int)s.primaryWeaponDamage, s.primaryWeaponRecoil, s.primaryWeaponAimRecoil), (gun.clipsize, gun.damage, gun.recoilAmount, gun.AIMrecoilAmount));
         Assert.NotEqual((Assets.PrimaryGuns[0].clipsize, Assets.PrimaryGuns[0].damage, Assets.PrimaryGuns[0].recoilAmount, Assets.PrimaryGuns[0].AIMrecoilAmount), (gun.clipsize, gun.damage, gun.recoilAmount, gun.AIMrecoilAmount));
         RunUntil(() => Waves.waveCount == 4);
+
+        // A bad effect reads differently from a good one
+        panels[0].recipe = Assets.CommonRecipes.Single(r => r.name == "Crispy Bacon");
+        panels[0].UpdateRecipeInfo();
+        Assert.Equal(new[] { "<color=green>Max_Player_Armor Plus 25</color>", "<color=red>Player_Jump_Height Minus 0.5</color>" }, panels[0].effects.text.Split('\n'));
         AssertNoException();
     }
 
@@ -165,11 +175,13 @@ public class PlayerTests : GameTest
         Assert.Equal("p 50", Text("Canvas/Points/Points"));
         Assert.Matches(@"^\+(5|10)$", Text("Canvas/Points/NewPoints/NewPoints"));
         int chillies = UnityEngine.Object.FindObjectsOfType<Enemy>().Length;
-        NextWave();
-        Assert.Equal(("p " + (50 + 35 * chillies), "b " + chillies, "+1"), (Text("Canvas/Points/Points"), Text("Canvas/Points/BeanBucks"), Text("Canvas/Points/NewBeanBucks/NewPoints")));
         var alert = Find<Alert>();
-        Assert.True(alert.alert.activeSelf);
+        RunUntil(() => { Kill(); return Waves.waveCount == 3; });
+        RunUntil(() => alert.alert.activeSelf, 3);
         Assert.Equal("! Taco Tuesday !", alert.title.text);
+        Host.Run(2.1f);
+        Assert.False(alert.alert.activeSelf);
+        Assert.Equal(("p " + (50 + 35 * chillies), "b " + chillies, "+1"), (Text("Canvas/Points/Points"), Text("Canvas/Points/BeanBucks"), Text("Canvas/Points/NewBeanBucks/NewPoints")));
 
         var cam = Find<Weapon>().netCam;
         var icons = Find<UIManager>().bossIconParent.GetComponentsInChildren<ButtonFollowObject>();

@@ -73,7 +73,8 @@ public class ShopTests : GameTest
         Host.Run(0.5f);
         Tap(KeyCode.E);
         Assert.True(dealer.stoppedDealing);
-        Assert.True(dealer.transform.GetChild(0).GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Outro"));
+        Host.Run(1);
+        Assert.False(dealer.transform.GetChild(0).gameObject.activeSelf);
         AssertNoException();
     }
 

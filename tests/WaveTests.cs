@@ -27,7 +27,12 @@ public class WaveTests : GameTest
         Assert.Equal(1, waves.waveCount);
         Host.Type("chilli\n");
         Host.Frame();
+        var message = ChackRallara.instance.text;
         Assert.True(ChackRallara.instance.rallaraOn);
+        Assert.True(message.gameObject.activeInHierarchy);
+        Assert.Equal("Chilli mode enabled!", message.text);
+        Host.Run(2.1f);
+        Assert.False(message.gameObject.activeSelf);
         NextWave();
         Assert.Equal(2, waves.waveCount);
         Assert.NotEmpty(Foes);
@@ -35,40 +40,66 @@ public class WaveTests : GameTest
         AssertNoException();
     }
 
-    [Fact] // The wavesPerBoss-th wave shows the intro; its end spawns the boss, whose health bar follows its health.
+    [Fact] // The wavesPerBoss-th wave shows the intro; its end spawns the boss, whose health bar shows as it fights and follows its health; the Baker's fists hurt the player, not the Baker.
     public void Job06_Bosses()
     {
         LoadGame();
         Waves.wavesPerBoss = 2;
+        Waves.bossEnemies.RemoveAll(b => b.introName != "Blastin Baker");
+        Waves.bossEnemies[0].startWave = 2;
         var ui = Find<UIManager>();
         Host.Run(4.2f);
         Assert.NotEmpty(Foes);
         Assert.False(ui.bossMusic.activeSelf);
-        NextWave();
+        RunUntil(() => { Kill(); return Waves.waveCount == 2; });
+        RunUntil(() => ui.bossMusic.activeSelf, 3);
         Assert.Empty(Foes);
-        Assert.True(ui.bossMusic.activeSelf);
         var intro = Enumerable.Range(0, ui.bossIntroParent.childCount).Select(ui.bossIntroParent.GetChild).Single(t => t.gameObject.activeSelf);
-        Host.AnimationEvent(intro.GetComponent<BossIntro>(), "EndIntro", intro.name);
-        Host.Run(0.1f);
+        RunUntil(() => Find<BossIcon>(), 4);
         Assert.False(intro.gameObject.activeSelf);
         var boss = Find<BossIcon>();
         Assert.Equal(intro.name + "(Clone)", boss.name);
         var health = boss.GetComponent<EnemyHealth>();
+        boss.transform.position = new Vector3(0, 0, 12);
+        Host.Frame();
         var bar = boss.ui_interact.transform.Find("Icon/Slider").GetComponent<Slider>();
+        Assert.True(bar.gameObject.activeInHierarchy);
         Assert.Equal(1500, bar.maxValue);
         health.TakeDamage(400);
         Host.Frame();
         Assert.Equal(1100, bar.value);
+
+        // Its fists land where the player stands beside it
+        boss.GetComponent<BlastinBaker>().missileRange = 0;
+        Find<PlayerHealth>().transform.position = boss.transform.position + new Vector3(1.2f, 1.05f, 0);
+        var dead = Find<GameManager>().deathScreen;
+        int taken = dead.DamageTaken;
+        RunUntil(() => Find<HitBoxDamage>(), 10);
+        Host.Run(0.1f);
+        Assert.Equal(1100, health.health);
+        Assert.True(dead.DamageTaken >= taken + 20);
         AssertNoException();
     }
 
-    [Fact] // Enemies patrol, chase a player in sight range, attack in attack range, and their shot hurts the player.
+    [Fact] // Enemies patrol, chase a player in sight range, attack in attack range, and their shots and strikes hurt the player.
     public void Job07_EnemiesFight()
     {
         LoadGame();
+        var player = Find<PlayerHealth>();
+        int Hurt() => player.maxHealth + player.maxArmor - player.health - player.armor;
+        // The turret shoots at a player in its range
+        player.transform.position = new Vector3(-14, 1.05f, -20);
+        RunUntil(() => Hurt() > 0, 2);
+        player.transform.position = new Vector3(0, 1.05f, 0);
+        // A cook comes up to its attack range, where its strike reaches the player
+        RunUntil(() => Waves.waveCount == 1, 1);
+        var cook = UnityEngine.Object.Instantiate(Waves.normalEnemies[1].enemyPrefab, new Vector3(0, 0, 6), Quaternion.identity);
+        int hurt = Hurt();
+        RunUntil(() => Hurt() > hurt, 3);
+        Assert.Equal(cook.GetComponent<Enemy>().damage, Hurt() - hurt);
+        UnityEngine.Object.Destroy(cook);
         Host.Run(6);
         var chef = Foes[0];
-        var player = Find<PlayerHealth>();
         Assert.True(chef.walkPointSet && chef.anim.GetBool("IsWalking"));
         chef.transform.position = new Vector3(0, 0, 14);
         Host.Frame();
@@ -77,8 +108,13 @@ public class WaveTests : GameTest
         Host.Frame();
         Assert.True(chef.transform.position.z < 11);
         Assert.True(chef.anim.GetBool("Attack"));
-        Host.AnimationEvent(chef, "ThrowAtPlayer");
-        RunUntil(() => player.armor < player.maxArmor, 2);
+        // The player steps out of its attack range as it throws: the shot still lands, then it walks again and chases
+        hurt = Hurt();
+        player.transform.position = new Vector3(0, 1.05f, chef.transform.position.z - 14);
+        float z = chef.transform.position.z;
+        RunUntil(() => Hurt() > hurt, 2);
+        Host.Run(1);
+        Assert.True(chef.transform.position.z < z - 2);
         AssertNoException();
     }
 
@@ -96,6 +132,8 @@ public class WaveTests : GameTest
         Assert.False(waves.canStartNextWave);
         Assert.True(Find<UIManager>().ui_capture.activeSelf);
         Kill();
+        Host.Frame();
+        Assert.Empty(Find<GameManager>().enemies);
         Host.Run(8);
         Assert.Equal(3, waves.waveCount);
         Assert.True(Find<RecipeUIManager>().chosenRecipe);

@@ -17,6 +17,7 @@ namespace UnityEngine
         public string tag { get => m_GO.tag; set => m_GO.tag = value; }
         public bool CompareTag(string t) => m_GO.CompareTag(t);
         public T GetComponent<T>() => m_GO.GetComponent<T>();
+        public T[] GetComponents<T>() => m_GO.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_GO.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GO.GetComponentsInChildren<T>(includeInactive);
     }

@@ -1,4 +1,4 @@
-// Part of the engine stand-in: Host, the host's side (frames, input, scenes, prefabs, animation events, reset).
+// Part of the engine stand-in: Host, the host's side (frames, input, scenes, prefabs, animation clips, reset).
 using System;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
@@ -63,8 +63,8 @@ namespace UnityEngine
             return go;
         }
 
-        // what an animation clip would call at an event
-        public static void AnimationEvent(Component target, string method, object arg = null) => GameObject.Call(target, method, arg);
+        // gives an Animator or Animation the clips it plays (assets: given once, on the prefab or scene object)
+        public static void Clips(Behaviour animator, params Clip[] clips) => (animator is Animator a ? a.player : ((Animation)animator).player).clips.AddRange(clips);
 
         // empties the world, time, input and scenes
         public static void Reset()
@@ -81,7 +81,6 @@ namespace UnityEngine
             Input.Reset();
             PlayerPrefs.Reset();
             Random.Reset();
-            Screen.Reset();
             Cursor.visible = true; Cursor.lockState = CursorLockMode.None;
             QualitySettings.SetQualityLevel(0);
             RenderSettings.skybox = null;

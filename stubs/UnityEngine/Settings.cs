@@ -7,14 +7,20 @@ namespace UnityEngine
         public int height { get; set; }
     }
 
+    // The player keeps its resolution and screen mode between starts, in the PlayerPrefs file
     public static class Screen
     {
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; } = true;
+        const string Width = "Screenmanager Resolution Width", Height = "Screenmanager Resolution Height", Mode = "Screenmanager Fullscreen mode";
+        public static int width => PlayerPrefs.GetInt(Width, 1920);
+        public static int height => PlayerPrefs.GetInt(Height, 1080);
+        public static bool fullScreen { get => PlayerPrefs.GetInt(Mode, 1) == 1; set => PlayerPrefs.SetInt(Mode, value ? 1 : 0); }
         public static Resolution[] resolutions => new[] { new Resolution { width = 1280, height = 720 }, new Resolution { width = 1920, height = 1080 } };
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-        internal static void Reset() => SetResolution(1920, 1080, true);
+        public static void SetResolution(int w, int h, bool full)
+        {
+            PlayerPrefs.SetInt(Width, w);
+            PlayerPrefs.SetInt(Height, h);
+            fullScreen = full;
+        }
     }
 
     public enum CursorLockMode { None, Locked, Confined }
