@@ -74,8 +74,8 @@ public static class Assets
         {
             MakeRecipe("Golden Burger", Recipe.Rarity.Special, 5, P(Effect.Max_Player_Health, Op.Plus, 50), P(Effect.Max_Player_Armor, Op.Plus, 50)),
             MakeRecipe("Energy Drink", Recipe.Rarity.Special, 5, P(Effect.Player_Max_Speed, Op.Plus, 3), P(Effect.Player_Jump_Height, Op.Plus, 2)),
-            MakeRecipe("Secret Recipe", Recipe.Rarity.Special, 8, G(GunEffect.Secondary_Weapon_Damage, Op.Multiply, 1.5f), G(GunEffect.Secondary_Weapon_Firerate, Op.Divide, 1.2f), G(GunEffect.Secondary_Weapon_Recoil, Op.Divide, 1.5f), G(GunEffect.Secondary_Weapon_AimRecoil, Op.Divide, 1.5f)),
-            MakeRecipe("Family Pack", Recipe.Rarity.Special, 10, G(GunEffect.Primary_Weapon_Stash_Size, Op.Plus, 60), G(GunEffect.Secondary_Weapon_Stash_Size, Op.Plus, 30)),
+            MakeRecipe("Secret Recipe", Recipe.Rarity.Special, 5, G(GunEffect.Secondary_Weapon_Damage, Op.Multiply, 1.5f), G(GunEffect.Secondary_Weapon_Firerate, Op.Divide, 1.2f), G(GunEffect.Secondary_Weapon_Recoil, Op.Divide, 1.5f), G(GunEffect.Secondary_Weapon_AimRecoil, Op.Divide, 1.5f)),
+            MakeRecipe("Family Pack", Recipe.Rarity.Special, 5, G(GunEffect.Primary_Weapon_Stash_Size, Op.Plus, 60), G(GunEffect.Secondary_Weapon_Stash_Size, Op.Plus, 30)),
         };
     }
 

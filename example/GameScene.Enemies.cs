@@ -59,7 +59,8 @@ public static partial class GameScene
         // Bosses: line of sight, health bar icon, and their own attacks, each ending with FinishAttack and CanWalkAgain
         megaWatt = Boss("MegaWatt", typeof(MegaWatt), bullet);
         Attack(megaWatt, "Attack1", 3, (0.2f, "StartAttack1", null), (0.2f, "CoolSFX", null), (2.5f, "StopAttack1", null));
-        Attack(megaWatt, "Attack2", 1, (0.5f, "ThrowAtPlayer", null));
+        // Attack2's throw schedules its own cooldown end, so the clip ends with CanWalkAgain alone
+        Animate(megaWatt, "Attack2", 1, (0.5f, "ThrowAtPlayer", null), (1, "CanWalkAgain", null));
         Set(megaWatt.GetComponent<MegaWatt>(), "laser", Assets.Prefab("Laser", typeof(LineRenderer)), "head", Obj("LaserHead", megaWatt).transform,
             "canBeShot", ~(1 << NoRay | 1 << EnemyLayer), "timeBetweenDamage", 0.5f, "laserDamage", 10, "Attack1SFX", sfx);
         sushiSamurai = Boss("Sushi Samurai", typeof(SushiSamurai), bullet);

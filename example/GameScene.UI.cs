@@ -69,14 +69,15 @@ public static partial class GameScene
         manager.smalluiRecipe = SmallRecipe();
         var choice = rm.GetComponent<RecipeUIManager>();
         choice.chosenRecipe = true;
-        choice.uiPart = Off(UI("Recipes", canvas, typeof(Animator)));
+        // Every Buy and the Skip play the offer's Chosen clip, which ends by hiding it
+        choice.uiPart = Off(Animate(UI("Recipes", canvas, typeof(Animator), typeof(DisableMe)), "Chosen", 1, (1, "Disable", null)));
         var panels = new RecipeUIShower[3];
         for (int i = 0; i < 3; i++)
         {
             panels[i] = RecipePanel("Recipe" + (i + 1), choice.uiPart);
             var buy = UI("Buy", panels[i].gameObject, typeof(Button), typeof(BuyRecipe)).GetComponent<BuyRecipe>();
             buy.recipeShower = panels[i];
-            buy.anim = panels[i].GetComponent<Animator>();
+            buy.anim = choice.uiPart.GetComponent<Animator>();
         }
         var skip = UI("Skip", choice.uiPart, typeof(Button), typeof(BuyRecipe)).GetComponent<BuyRecipe>();
         skip.safe = true;

@@ -149,12 +149,19 @@ public class PlayerTests : GameTest
         Assert.All(panels, p => Assert.Equal(p == pick, p.gameObject.activeSelf));
         Host.Run(1.1f);
         Assert.True(choice.chosenRecipe);
+        Assert.False(choice.uiPart.activeSelf);
         var s = psm.currentStats;
         var gun = Find<Weapon>().loadout[0];
         Assert.Contains(typeof(PlayerStats).GetFields(), f => !f.GetValue(s).Equals(f.GetValue(psm.defStats)));
         Assert.Equal((s.primaryWeaponClipSize, (int)s.primaryWeaponDamage, s.primaryWeaponRecoil, s.primaryWeaponAimRecoil), (gun.clipsize, gun.damage, gun.recoilAmount, gun.AIMrecoilAmount));
         Assert.NotEqual((Assets.PrimaryGuns[0].clipsize, Assets.PrimaryGuns[0].damage, Assets.PrimaryGuns[0].recoilAmount, Assets.PrimaryGuns[0].AIMrecoilAmount), (gun.clipsize, gun.damage, gun.recoilAmount, gun.AIMrecoilAmount));
         RunUntil(() => Waves.waveCount == 4);
+
+        // The next offer shows after its wave, and a Skip takes it off the screen too
+        RunUntil(() => { Kill(); return choice.uiPart.activeSelf; });
+        choice.uiPart.GetComponentsInChildren<BuyRecipe>().Single(b => b.safe).GetRecipe();
+        Host.Run(1.1f);
+        Assert.False(choice.uiPart.activeSelf);
 
         // A bad effect reads differently from a good one
         panels[0].recipe = Assets.CommonRecipes.Single(r => r.name == "Crispy Bacon");

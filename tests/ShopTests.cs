@@ -66,6 +66,7 @@ public class ShopTests : GameTest
         Click(dealer.recipeButtons[0], recipe.GetRecipe);
         Assert.Contains(recipe.recipeShower.recipe, Find<RecipeManager>().playerRecipes);
         Assert.Equal(15 - recipe.recipeShower.recipe.cost, SaveSystem.LoadPlayer().beanBucks);
+        Assert.Equal(recipe.recipeShower.recipe.cost + " per Recipe", dealer.recipeCost_ui.text);
         Host.Run(0.5f);
         Tap(KeyCode.E);
         Assert.False(dealer.dealer_ui.activeSelf);

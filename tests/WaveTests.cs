@@ -45,8 +45,9 @@ public class WaveTests : GameTest
     {
         LoadGame();
         Waves.wavesPerBoss = 2;
+        var megaWatt = Waves.bossEnemies.Single(b => b.introName == "MegaWatt");
         Waves.bossEnemies.RemoveAll(b => b.introName != "Blastin Baker");
-        Waves.bossEnemies[0].startWave = 2;
+        Waves.bossEnemies[0].startWave = megaWatt.startWave = 2;
         var ui = Find<UIManager>();
         Host.Run(4.2f);
         Assert.NotEmpty(Foes);
@@ -78,6 +79,23 @@ public class WaveTests : GameTest
         Host.Run(0.1f);
         Assert.Equal(1100, health.health);
         Assert.True(dead.DamageTaken >= taken + 20);
+
+        // The next boss, MegaWatt, turns its laser off as each of its attacks ends
+        Waves.bossEnemies[0] = megaWatt;
+        Waves.wavesPerBoss = 3;
+        RunUntil(() => { Kill(); return Waves.waveCount == 3; });
+        RunUntil(() => Find<MegaWatt>(), 10);
+        var brain = Find<MegaWatt>();
+        var laser = typeof(MegaWatt).GetField("Attack1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        float on = 0, longest = 0;
+        for (int i = 0; i < 60 * 15; i++)
+        {
+            Find<PlayerHealth>().transform.position = brain.transform.position + new Vector3(0, 1.05f, 8);
+            Host.Frame();
+            on = (bool)laser.GetValue(brain) ? on + 1 / 60f : 0;
+            longest = Math.Max(longest, on);
+        }
+        Assert.InRange(longest, 2, 2.4f);
         AssertNoException();
     }
 
