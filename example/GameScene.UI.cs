@@ -90,7 +90,7 @@ public static partial class GameScene
 
     static RecipeUIShower RecipePanel(string name, GameObject parent)
     {
-        var s = UI(name, parent, typeof(Animator), typeof(RecipeUIShower)).GetComponent<RecipeUIShower>();
+        var s = UI(name, parent, typeof(RecipeUIShower)).GetComponent<RecipeUIShower>();
         s.recipeName = Text("Name", s.gameObject);
         s.icon = UI("Icon", s.gameObject, typeof(Image)).GetComponent<Image>();
         s.rarity = Text("Rarity", s.gameObject);
