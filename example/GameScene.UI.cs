@@ -70,7 +70,7 @@ public static partial class GameScene
         var choice = rm.GetComponent<RecipeUIManager>();
         choice.chosenRecipe = true;
         // Every Buy and the Skip play the offer's Chosen clip, which ends by hiding it
-        choice.uiPart = Off(Animate(UI("Recipes", canvas, typeof(Animator), typeof(DisableMe)), "Chosen", 1, (1, "Disable", null)));
+        choice.uiPart = Brief(Off(UI("Recipes", canvas)), 1, "Chosen");
         var panels = new RecipeUIShower[3];
         for (int i = 0; i < 3; i++)
         {

@@ -208,9 +208,8 @@ public static partial class GameScene
     static void Dealer()
     {
         var dealer = At(Obj("Dealer", null, typeof(Dealer)), 8, 0, 8).GetComponent<Dealer>();
-        var stand = Off(Obj("Stand", dealer.gameObject, typeof(Animator), typeof(DisableMe), typeof(MeshRenderer), typeof(BoxCollider), typeof(DealerStand)));
+        var stand = Brief(Off(Obj("Stand", dealer.gameObject, typeof(MeshRenderer), typeof(BoxCollider), typeof(DealerStand))), 1, "Outro");
         Zone(stand, V(0, 1.5f, 0), V(3, 3, 3));
-        Animate(stand, "Outro", 1, (1, "Disable", null));
         var ds = stand.GetComponent<DealerStand>();
         ds.Dealer = dealer;
         ds.Check = Off(Obj("Check", stand));

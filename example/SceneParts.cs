@@ -47,12 +47,12 @@ public static class SceneParts
         return go;
     }
 
-    // An object the game shows by switching it on: its entry clip ends by hiding it again (DisableMe)
-    public static GameObject Brief(GameObject go, float seconds)
+    // An object that hides itself (DisableMe) at the end of a clip: by default its entry clip, played when the game shows it
+    public static GameObject Brief(GameObject go, float seconds, string clip = "")
     {
         go.AddComponent<Animator>();
         go.AddComponent<DisableMe>();
-        return Animate(go, "", seconds, (seconds, "Disable", null));
+        return Animate(go, clip, seconds, (seconds, "Disable", null));
     }
 
     public static GameObject At(GameObject go, float x, float y, float z) { go.transform.localPosition = V(x, y, z); return go; }
