@@ -295,7 +295,7 @@ public class BlastinBaker : MonoBehaviour
             Destroy(t_projectile, projectileLifetime);
         }
 
-        if (isMelee && t_projectile != null)
+        if (isMelee)
         {
             t_projectile = Instantiate(projectile, attackPoint.position, attackPoint.rotation, attackPoint.transform);
 

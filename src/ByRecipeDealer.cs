@@ -14,7 +14,7 @@ public class ByRecipeDealer : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        gameObject.SetActive(recipeShower.recipe.cost < PlayerDataManager.instance.beanBucks);
+        GetComponent<Button>().interactable = recipeShower.recipe.cost <= PlayerDataManager.instance.beanBucks;
     }
     
     public void GetRecipe()

@@ -49,7 +49,7 @@ public class CharacterRotator : MonoBehaviour
 
     public void ResetRotation()
     {
-        transform.rotation = new Quaternion(0, 0, 0,0);
+        transform.rotation = Quaternion.identity;
     }
 
     public void SetRotationEnabled(bool enabled)

@@ -4,6 +4,7 @@ public class CompleteDeal : MonoBehaviour
 {
     public GameObject Check;
     public Dealer Dealer;
+    bool playerInside;
     // Start is called before the first frame update
     void Start()
     {
@@ -13,7 +14,11 @@ public class CompleteDeal : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        
+        // Read here, not in OnTriggerStay, so a press on a frame without a physics step counts.
+        if (playerInside && Input.GetKeyDown(KeyCode.E))
+        {
+            Dealer.StopDealing();
+        }
     }
     
     private void OnTriggerStay(Collider other)
@@ -21,10 +26,7 @@ public class CompleteDeal : MonoBehaviour
         if (other.gameObject.GetComponent<PlayerHealth>())
         {
             Check.SetActive(true);
-            if (Input.GetKeyDown(KeyCode.E))
-            {
-                Dealer.StopDealing();
-            }
+            playerInside = true;
         }
         else
         {
@@ -35,5 +37,12 @@ public class CompleteDeal : MonoBehaviour
     private void OnTriggerExit(Collider other)
     {
         Check.SetActive(false);
+        playerInside = false;
+    }
+
+    // The stand leaves with the player still at this point; the next deal starts without him.
+    void OnDisable()
+    {
+        playerInside = false;
     }
 }

@@ -89,6 +89,9 @@ public class CoockOff : MonoBehaviour
             }
         }
 
+        // With fewer than two points free, the fridge and the stove may go near the player.
+        if (validSpawns.Count < 2)
+            validSpawns = new List<Transform>(Spawns);
 
 
         // Each loop runs once, so exactly one fridge and then one stove are placed.
@@ -103,8 +106,7 @@ public class CoockOff : MonoBehaviour
                 int randomSpawnIndex = UnityEngine.Random.Range(0, validSpawns.Count);
                 var enemy = Instantiate(Frigde.gameObject, validSpawns[randomSpawnIndex].position, validSpawns[randomSpawnIndex].rotation);
                 currentFrigde = enemy;
-                // Removing the used point keeps the stove off the fridge's spot; with only one
-                // free point the stove is not placed and an error is logged.
+                // Removing the used point keeps the stove off the fridge's spot.
                 validSpawns.Remove(validSpawns[randomSpawnIndex]);
             }
             else
@@ -150,10 +152,11 @@ public class CoockOff : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        // Serving needs both a player and cooked food; a player without cooked food passes through
-        // with no effect.
-        if (other.gameObject.GetComponent<PlayerHealth>() && gotCookedFood)
+        // Serving needs both a player and cooked food, once; a player without cooked food passes
+        // through with no effect.
+        if (other.gameObject.GetComponent<PlayerHealth>() && gotCookedFood && !done)
         {
+            done = true;
             foodDone.SetActive(true);
             // Removes the dish the stove spawned into the weapon holder, then restores the weapon
             // that was hidden while carrying it.

@@ -22,7 +22,7 @@ public class DealerStand : MonoBehaviour
             coolDown -= Time.deltaTime;
         }
         
-        if (active && coolDown <= 0 && Input.GetKey(KeyCode.E))
+        if (active && coolDown <= 0 && Input.GetKeyDown(KeyCode.E))
         {
             Dealer.dealer_ui.SetActive(false);
             player.GetComponent<CapsuleCollider>().enabled = true;

@@ -83,7 +83,7 @@ public class DeathScreen : MonoBehaviour
         float elapsedSeconds = Mathf.FloorToInt(TimeAlive % 60F);
         float elapsedMilliseconds = Mathf.FloorToInt(TimeAlive * 100F % 100F);
 
-        TimeAlive_string = string.Format("{0:00}.{1:00}:{2:00}", elapsedMinutes, elapsedSeconds, elapsedMilliseconds);
+        TimeAlive_string = string.Format("{0:00}:{1:00}.{2:00}", elapsedMinutes, elapsedSeconds, elapsedMilliseconds);
         stats.text = TimeAlive_string + "\n" + Kills.ToString() + "\n" + DamageDone.ToString() + "\n" + MostDamageDone.ToString() + "\n" + DamageTaken.ToString() + "\n" + RecipesCollected.ToString() + "\n" + WavesCleared.ToString() + "\n" + PointsCollected.ToString() + "\n" + BeanBucksCollected.ToString();
         difficultyIcon.sprite = SetDifficulty.currentDifficulty.dificultyIcon;
         difficulty.text = SetDifficulty.currentDifficulty.dificultyName;

@@ -33,12 +33,14 @@ public class EnemyBullet : MonoBehaviour
     /// started in Start reads whatever contact holds at that moment.
     /// </summary>
     private ContactPoint contact;
+    private bool hasHit;
     
     private void OnCollisionEnter(Collision collision)
     {
         
-        if (collision.gameObject.layer != 7)
+        if (collision.gameObject.layer != 7 && !hasHit)
         {
+            hasHit = true;
             contact = collision.GetContact(0);
         
             if (chili == false)

@@ -53,7 +53,7 @@ public class Look : MonoBehaviour
         {
             cam.localRotation = delta;
         }
-        weapon.localRotation = delta;
+        weapon.localRotation = cam.localRotation;
     }
 
     void SetX()

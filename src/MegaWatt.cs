@@ -203,7 +203,7 @@ public class MegaWatt : MonoBehaviour
         else
         {
             head.LookAt(null);
-            head.localRotation = new Quaternion(0, 0, 0, 0);
+            head.localRotation = Quaternion.identity;
         }
     }
 
@@ -365,10 +365,9 @@ public class MegaWatt : MonoBehaviour
             Destroy(t_projectile, projectileLifetime);
         }
 
-        else if(isMelee && t_projectile != null)
+        else if(isMelee)
         {
-            // Parents the new projectile to attackPoint so that it moves with the swing. This
-            // branch runs only while t_projectile still refers to a live object.
+            // Parents the new projectile to attackPoint so that it moves with the swing.
             t_projectile = Instantiate(projectile, attackPoint.position, attackPoint.rotation, attackPoint);
 
             alreadyAttacked = true;

@@ -51,7 +51,8 @@ public class PauseMenu : MonoBehaviour
     IEnumerator SetFalse()
     {
         yield return new WaitForSecondsRealtime(1/3f);
-        transform.GetChild(0).gameObject.SetActive(false);
+        if (!paused)
+            transform.GetChild(0).gameObject.SetActive(false);
     }
 
     public void Quit()

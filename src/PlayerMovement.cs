@@ -165,11 +165,12 @@ public class PlayerMovement : MonoBehaviour
             jumpTimer = jumpDuration;
         }
 
-        // While the buffer timer is positive, Jump is attempted each frame. Jump itself only fires
-        // when the player is grounded and ready.
+        // While the buffer timer is positive, Jump is attempted each frame once a recipe is chosen.
+        // Jump itself only fires when the player is grounded and ready.
         if(jumpTimer > 0f)
         {
-            Jump();
+            if (recipeUI.chosenRecipe)
+                Jump();
             jumpTimer -= Time.deltaTime;
         }
         else

@@ -83,7 +83,12 @@ public class RecipeManager : MonoBehaviour
 
         if (test != null)
         {
-            Destroy(test.gameObject);
+            // The entry stays, with its count, while a copy of the recipe is left.
+            var amount = ObjectCounter.CountOccurrences(playerRecipes, recipe);
+            if (amount > 0)
+                test.Find("Amount").GetComponent<TextMeshProUGUI>().text = amount.ToString();
+            else
+                Destroy(test.gameObject);
         }
     }
 

@@ -14,7 +14,7 @@ public class RecipeUIManager : MonoBehaviour
     public RecipeUIShower ui_recipe2;
     public RecipeUIShower ui_recipe3;
 
-    List<GameObject> uiRecipes;
+    List<GameObject> uiRecipes = new List<GameObject>();
 
     public void StartRecipeChoosing()
     {

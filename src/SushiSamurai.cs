@@ -285,10 +285,9 @@ public class SushiSamurai : MonoBehaviour
             Destroy(t_projectile, projectileLifetime);
         }
 
-        else if (isMelee && t_projectile != null)
+        else if (isMelee)
         {
-            // Attaches the projectile to attackPoint; runs only while t_projectile is still a live
-            // object.
+            // Attaches the projectile to attackPoint.
             t_projectile = Instantiate(projectile, attackPoint.position, attackPoint.rotation, attackPoint);
 
             alreadyAttacked = true;

@@ -74,6 +74,10 @@ public class TacoStand : MonoBehaviour
         }
 
         int enemiesToSpawn = Mathf.RoundToInt(foodToSpawn);
+        // With too few points free, the food may go near the player.
+        if (validSpawns.Count < enemiesToSpawn)
+            validSpawns = new List<Transform>(foodSpawns);
+
         for (int i = 0; i < enemiesToSpawn; i++)
         {
             if (validSpawns.Count > 0)

@@ -35,7 +35,7 @@ public class UpgradeBench : MonoBehaviour
             playerOriPos = other.transform.position;
             playerOriRot = other.transform.rotation;
             active = true;
-            player.GetComponent<Look>().cam.rotation = new Quaternion(0.0f, 0.0f, 0.0f, 0.0f);
+            player.GetComponent<Look>().cam.rotation = Quaternion.identity;
             GameObject.Find("UIManager").GetComponent<UIManager>().crosshair.SetActive(false);
             Cursor.lockState = CursorLockMode.None;
             Cursor.visible = true;
@@ -63,7 +63,7 @@ public class UpgradeBench : MonoBehaviour
             Camera cam = player.transform.Find("Recoil yes/GunRecoil/Recoil/cam/Main Camera").GetComponent<Camera>();
             cam.fieldOfView = Mathf.Lerp(cam.fieldOfView, 58f, Time.deltaTime * 7);
         }
-        if (Input.GetKey(KeyCode.E) && active == true && coolDown <= 0)
+        if (Input.GetKeyDown(KeyCode.E) && active == true && coolDown <= 0)
         {
             active = false;
             player.transform.position = playerPointAway.position;

@@ -165,7 +165,7 @@ public class WaveManager : MonoBehaviour
 
         foreach (EnemyWaveData enemy in allEnemys)
         {
-            if ((double)enemy.spawnCounterDiffrence > 0.0)
+            if ((double)enemy.spawnCounterDiffrence != 0.0)
                 enemy.CurrentSpawnCountMultiplier -= enemy.spawnCounterDiffrence;
             for (int index = 0; index < enemy.waves.Count; ++index)
             {
@@ -191,6 +191,8 @@ public class WaveManager : MonoBehaviour
 
         if (waveCount % wavesPerBoss != 0 && waveCount % 3 != 0)
         {
+            wasLastWaveBoss = false;
+
             if (ChackRallara.instance.rallaraOn)
             {
                 SpawnEnemies(ChilliMode);
@@ -328,6 +330,10 @@ public class WaveManager : MonoBehaviour
                             validSpawnLocations.Add(spawnLocation);
                         }
                     }
+
+                    // With the player near every boss spawn point, any of them will do.
+                    if (validSpawnLocations.Count == 0)
+                        validSpawnLocations = bossEnemiesSpawns;
 
                     int random = Random.Range(0, validSpawnLocations.Count);
                     Instantiate(bossEnemies[index].enemyPrefab, validSpawnLocations[random].position, validSpawnLocations[random].rotation);

@@ -352,6 +352,10 @@ public class Weapon : MonoBehaviour
             }
 
             // bloom return to rest
+            if (currentBloomCool > 0)
+            {
+                currentBloomCool -= Time.deltaTime;
+            }
             if (currentBloomCool <= 0 && currentBloom > 0)
             {
                 currentBloom -= Time.deltaTime * currentGun.stabilizeSpeed;
@@ -486,7 +490,7 @@ public class Weapon : MonoBehaviour
                 }
             }
             GameObject bulletObj = Instantiate(bulletTrail.gameObject, shootPoint.transform.position, Quaternion.identity);
-            bulletObj.GetComponent<LineRender>().MakeLine(shootPoint.transform.position, hit.point);
+            bulletObj.GetComponent<LineRender>().MakeLine(shootPoint.transform.position, hit.collider != null ? hit.point : camTransform.position + direction * 1000f);
             bulletObj.transform.position = new Vector3(0, 0, 0);
         }
 
@@ -591,7 +595,7 @@ public class Weapon : MonoBehaviour
 
         currentIndex = p_ind;
 
-        GameObject t_newEquipment = Instantiate(loadout[p_ind].model, weaponParent.position, weaponParent.rotation, weaponParent) as GameObject;
+        GameObject t_newEquipment = Instantiate(base_loadout[p_ind].model, weaponParent.position, weaponParent.rotation, weaponParent) as GameObject;
         t_newEquipment.transform.localPosition = Vector3.zero;
         t_newEquipment.transform.localEulerAngles = Vector3.zero;
 

@@ -7,6 +7,6 @@ public class ObjectCounter
     // T is placeholder object
     public static int CountOccurrences<T>(List<T> list, T targetObject)
     {
-        return list.Count(item => item.Equals(targetObject));
+        return list.Count(item => Equals(item, targetObject));
     }
 }

@@ -44,11 +44,17 @@ public class CombatTests : GameTest
         Assert.True(ui.hitMarker.activeSelf);
         Assert.Equal(29, w.currentGun.clip);
         Assert.Equal("29", ui.ui_clip.text);
+        Assert.True(w.currentBloom > 0);
 
         Tap(KeyCode.R);
         Assert.True(w.isReloading);
         Host.Run(2.1f);
         Assert.Equal((30, 119), (w.currentGun.clip, w.currentGun.stash));
+        Assert.True(w.currentBloom <= 0);
+        // A shot at nothing draws its trail out along the view
+        foe.transform.position += Vector3.right * 20;
+        Click();
+        Assert.InRange(Vector3.Distance(w.cam.position, Object.FindObjectsOfType<LineRender>().Last().GetComponent<LineRenderer>().GetPosition(1)), 999, 1001);
 
         Tap(KeyCode.Alpha2);
         Assert.Equal("Revolver", w.currentGun.name);

@@ -115,7 +115,7 @@ public class PlayerTests : GameTest
         Host.Run(1);
         Assert.Equal(alive, timer.elapsedTime);
         Assert.Null(GameObject.Find("Canvas"));
-        string time = string.Format("{0:00}.{1:00}:{2:00}", Math.Floor(alive / 60), Math.Floor(alive % 60), Math.Floor(alive * 100 % 100));
+        string time = string.Format("{0:00}:{1:00}.{2:00}", Math.Floor(alive / 60), Math.Floor(alive % 60), Math.Floor(alive * 100 % 100));
         Assert.Equal(new[] { time, "1", dealt.ToString(), dealt.ToString(), (shots * 10).ToString(), "0", "0", "25", "0" }, death.stats.text.Split('\n'));
         Assert.Equal("Normal", death.difficulty.text);
         AssertNoException();
@@ -240,7 +240,13 @@ public class PlayerTests : GameTest
         Assert.Equal((35, 10, 180, 15), (s.primaryWeaponClipSize, s.secondaryWeaponClipSize, s.primaryWeaponStashSize, s.secondaryWeaponStashSize));
         Assert.Equal((0.5f, 3), (PlayerEffectManager.fire_chance, PlayerEffectManager.electricity_damage));
         Assert.Equal((125, 35), (Find<PlayerHealth>().maxHealth, Find<Weapon>().loadout[0].clipsize));
+        // A second copy counts on the recipe's icon, which stays while one is left
+        manager.AddRecipe(r);
         manager.RemoveRecipe(r);
+        Assert.Equal("1", manager.smalluiRecipeParent.GetChild(0).Find("Amount").GetComponent<TMPro.TextMeshProUGUI>().text);
+        manager.RemoveRecipe(r);
+        Host.Frame();
+        Assert.Equal(0, manager.smalluiRecipeParent.childCount);
         Assert.Equal((100f, 10f, 30, 0f, 10), (s.maxHealth, s.walkingSpeed, s.primaryWeaponClipSize, PlayerEffectManager.fire_chance, PlayerEffectManager.electricity_damage));
     }
 

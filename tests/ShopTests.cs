@@ -72,7 +72,12 @@ public class ShopTests : GameTest
         Assert.False(dealer.dealer_ui.activeSelf);
         StandAt(8, 2);
         Host.Run(0.5f);
-        Tap(KeyCode.E);
+        // A press on a short frame that holds no physics step: the frame before ends half-way between two
+        Host.Frame(0.03f - Time.time % 0.02f);
+        Host.Press(KeyCode.E);
+        Host.Frame(1 / 240f);
+        Host.Release(KeyCode.E);
+        Host.Frame();
         Assert.True(dealer.stoppedDealing);
         Host.Run(1);
         Assert.False(dealer.transform.GetChild(0).gameObject.activeSelf);
@@ -135,7 +140,7 @@ public class ShopTests : GameTest
         AssertNoException();
     }
 
-    // Too few bean bucks: no gun or recipe can be bought, nothing is taken.
+    // Too few bean bucks: no gun or recipe can be bought, nothing is taken; with the exact cost a recipe can be.
     [Fact]
     public void Rules_DealerRefusesWithoutBeanBucks()
     {
@@ -147,6 +152,10 @@ public class ShopTests : GameTest
         Assert.Equal(new[] { "AR", "Pistol" }, saved.unlockedPrimaryGuns.Concat(saved.unlockedSecondaryGuns));
         Assert.Empty(StaticGunHolder.instance.unlockedPrimaryGuns.Concat(StaticGunHolder.instance.unlockedSecondaryGuns));
         Assert.Empty(Find<RecipeManager>().playerRecipes);
+        Find<PlayerStatsManager>().GainBeanBucks(1);
+        Host.Frame();
+        Click(dealer.recipeButtons[0], dealer.recipeButtons[0].GetComponent<ByRecipeDealer>().GetRecipe);
+        Assert.Single(Find<RecipeManager>().playerRecipes);
         AssertNoException();
     }
 

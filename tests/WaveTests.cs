@@ -12,6 +12,8 @@ public class WaveTests : GameTest
     public void Job05_Waves()
     {
         LoadGame();
+        // The chef's count rises from wave 1 to a key wave 5, a quarter of the way a wave
+        Waves.normalEnemies[0].waves.Add(new WaveData { Wave = 5, SpawnCountMultiplier = 3 });
         Host.Run(4.2f);
         var waves = Waves;
         var player = Find<PlayerHealth>().transform.position;
@@ -35,6 +37,7 @@ public class WaveTests : GameTest
         Assert.False(message.gameObject.activeSelf);
         NextWave();
         Assert.Equal(2, waves.waveCount);
+        Assert.Equal(1.5f, waves.normalEnemies[0].CurrentSpawnCountMultiplier);
         Assert.NotEmpty(Foes);
         Assert.All(Foes, e => Assert.Equal("Chilli(Clone)", e.name));
         AssertNoException();
@@ -79,13 +82,21 @@ public class WaveTests : GameTest
         Host.Run(0.1f);
         Assert.Equal(1100, health.health);
         Assert.True(dead.DamageTaken >= taken + 20);
+        // Made a melee boss, its throw swings a fist from its attack point
+        var baker = boss.GetComponent<BlastinBaker>();
+        var fist = baker.projectile = baker.missile;
+        baker.isMelee = true;
+        RunUntil(() => baker.attackPoint.childCount > 0, 10);
 
-        // The next boss, MegaWatt, turns its laser off as each of its attacks ends
+        // The next boss, MegaWatt, turns its laser off as each of its attacks ends, and swings too when melee
         Waves.bossEnemies[0] = megaWatt;
         Waves.wavesPerBoss = 3;
         RunUntil(() => { Kill(); return Waves.waveCount == 3; });
         RunUntil(() => Find<MegaWatt>(), 10);
         var brain = Find<MegaWatt>();
+        brain.projectile = fist;
+        brain.isMelee = true;
+        bool swung = false;
         var laser = typeof(MegaWatt).GetField("Attack1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
         float on = 0, longest = 0;
         for (int i = 0; i < 60 * 15; i++)
@@ -94,8 +105,10 @@ public class WaveTests : GameTest
             Host.Frame();
             on = (bool)laser.GetValue(brain) ? on + 1 / 60f : 0;
             longest = Math.Max(longest, on);
+            swung |= brain.attackPoint.childCount > 0;
         }
         Assert.InRange(longest, 2, 2.4f);
+        Assert.True(swung);
         AssertNoException();
     }
 
@@ -149,6 +162,7 @@ public class WaveTests : GameTest
         var capture = Find<CaptureObjective>();
         Assert.False(waves.canStartNextWave);
         Assert.True(Find<UIManager>().ui_capture.activeSelf);
+        Assert.Equal(SetDifficulty.currentDifficulty.CaptureTime, Find<UIManager>().ui_captureSlider.maxValue);
         Kill();
         Host.Frame();
         Assert.Empty(Find<GameManager>().enemies);
@@ -164,6 +178,32 @@ public class WaveTests : GameTest
         Assert.False(Find<RecipeUIManager>().chosenRecipe);
         UnityEngine.Object.FindObjectsOfType<BuyRecipe>().Single(b => b.safe).GetRecipe();
         RunUntil(() => waves.waveCount == 4, 5);
+        AssertNoException();
+    }
+
+    [Fact] // With too few spawn points out of the player's sight, the boss, the stove and every taco ingredient still come, near him.
+    public void TooFewFreeSpawnPointsStillSpawn()
+    {
+        foreach (var objective in new[] { "Cook Off", "Taco Tuesday" })
+        {
+            LoadGame();
+            var waves = Waves;
+            var player = Find<PlayerHealth>().transform;
+            waves.wavesPerBoss = 2;
+            waves.bossEnemiesSpawns.RemoveRange(1, 2);
+            waves.cookOffSpawns.RemoveRange(2, 2);
+            waves.tacoSpawns.RemoveRange(3, 3);
+            waves.objectiveEvents.RemoveAll(o => o.name != objective);
+            Host.Run(4.2f);
+            player.position = waves.bossEnemiesSpawns[0].position + Vector3.up * 1.05f;
+            RunUntil(() => { Kill(); return waves.waveCount == 2; });
+            RunUntil(() => Find<BossIcon>(), 8);
+            player.position = (objective == "Cook Off" ? waves.cookOffSpawns : waves.tacoSpawns)[0].position + Vector3.up * 1.05f;
+            NextWave();
+            Assert.Equal(3, waves.waveCount);
+            if (objective == "Cook Off") Assert.NotNull(Find<CookOff_Stove>());
+            else Assert.Equal(3, Find<TacoStand>().foodCollected + UnityEngine.Object.FindObjectsOfType<TacoFood>().Length);
+        }
         AssertNoException();
     }
 

@@ -21,10 +21,10 @@ namespace OToon
         void Update()
         {
             Elapsed += Time.deltaTime;
-            // Elapsed restarts every 100 seconds so it stays small.
-            if(Elapsed >= 100)
+            // Elapsed goes back by 32 periods (about 100 seconds) so it stays small.
+            if(Elapsed >= 32 * Mathf.PI)
             {
-                Elapsed = 0;
+                Elapsed -= 32 * Mathf.PI;
             }
             transform.rotation = Quaternion.Euler(50f, 50f * Mathf.Sin(Elapsed * 2f) ,0f);
         }
