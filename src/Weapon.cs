@@ -540,7 +540,7 @@ public class Weapon : MonoBehaviour
         {
             uiMan.crosshair.SetActive(false);
 
-            if (currentGun.gunType == GunType.SMG || currentGun.gunType == GunType.AR)
+            if (currentGun.gunType == GunType.Pistol || currentGun.gunType == GunType.SMG || currentGun.gunType == GunType.AR)
             {
                 currentGun.isReloading = true;
 

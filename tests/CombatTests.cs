@@ -59,6 +59,11 @@ public class CombatTests : GameTest
         Tap(KeyCode.Alpha2);
         Assert.Equal("Revolver", w.currentGun.name);
         Assert.True(w.currentWeapon.GetComponent<SniperCamera>().sniperCam.gameObject.activeInHierarchy);
+        Host.Run(0.3f);
+        Click();
+        Tap(KeyCode.R);
+        Host.Run(2.6f);
+        Assert.Equal((6, 35), (w.currentGun.clip, w.currentGun.stash));
         Host.Scroll(1);
         Host.Frame();
         Assert.Equal("AR", w.currentGun.name);
