@@ -12,7 +12,7 @@ public class WaveTests : GameTest
     public void Job05_Waves()
     {
         LoadGame();
-        // The chef's count rises from wave 1 to a key wave 5, a quarter of the way a wave
+        // The chef's count rises from wave 1 to a key wave 5, a quarter of the way each wave
         Waves.normalEnemies[0].waves.Add(new WaveData { Wave = 5, SpawnCountMultiplier = 3 });
         Host.Run(4.2f);
         var waves = Waves;
