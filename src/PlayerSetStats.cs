@@ -110,11 +110,11 @@ public class PlayerSetStats : MonoBehaviour
         weapon.loadout[0].damage = (int)playerStats.currentStats.primaryWeaponDamage;
         weapon.loadout[1].damage = (int)playerStats.currentStats.secondaryWeaponDamage;
 
-        weapon.loadout[0].recoilAmount = (float)playerStats.currentStats.primaryWeaponRecoil;
-        weapon.loadout[1].recoilAmount = (float)playerStats.currentStats.secondaryWeaponRecoil;
+        weapon.loadout[0].recoilAmount = playerStats.currentStats.primaryWeaponRecoil;
+        weapon.loadout[1].recoilAmount = playerStats.currentStats.secondaryWeaponRecoil;
 
-        weapon.loadout[0].AIMrecoilAmount = (float)playerStats.currentStats.primaryWeaponAimRecoil;
-        weapon.loadout[1].AIMrecoilAmount = (float)playerStats.currentStats.secondaryWeaponAimRecoil;
+        weapon.loadout[0].AIMrecoilAmount = playerStats.currentStats.primaryWeaponAimRecoil;
+        weapon.loadout[1].AIMrecoilAmount = playerStats.currentStats.secondaryWeaponAimRecoil;
 
         weapon.loadout[0].aimSpeed = playerStats.currentStats.primaryWeaponAimSpeed;
         weapon.loadout[1].aimSpeed = playerStats.currentStats.secondaryWeaponAimSpeed;

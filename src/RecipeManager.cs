@@ -153,7 +153,7 @@ public class RecipeManager : MonoBehaviour
 
     private void ApplyEffectStats_Int(ref int stat, float amount, Recipe.EffectType effectType)
     {
-        float num = (float)stat;
+        float num = stat;
 
         switch (effectType)
         {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using TMPro;
 
 [System.Serializable]
 public class WaveData
@@ -104,7 +103,7 @@ public class WaveManager : MonoBehaviour
 
     void Update()
     {
-        ((TMP_Text)uiMan.ui_wave).text = waveCount.ToString();
+        uiMan.ui_wave.text = waveCount.ToString();
         if (waitDelay >= 0 )
         {
             waitDelay -= Time.deltaTime;
@@ -165,7 +164,7 @@ public class WaveManager : MonoBehaviour
 
         foreach (EnemyWaveData enemy in allEnemys)
         {
-            if ((double)enemy.spawnCounterDiffrence != 0.0)
+            if (enemy.spawnCounterDiffrence != 0)
                 enemy.CurrentSpawnCountMultiplier -= enemy.spawnCounterDiffrence;
             for (int index = 0; index < enemy.waves.Count; ++index)
             {
@@ -175,7 +174,7 @@ public class WaveManager : MonoBehaviour
                     {
                         int num = waveCount - enemy.waves[index + 1].Wave;
                         float f = enemy.waves[index + 1].SpawnCountMultiplier - enemy.waves[index].SpawnCountMultiplier;
-                        enemy.spawnCounterDiffrence = f / (float)num;
+                        enemy.spawnCounterDiffrence = f / num;
                         enemy.CurrentSpawnCountMultiplier = enemy.waves[index].SpawnCountMultiplier;
                     }
                     else

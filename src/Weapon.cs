@@ -67,8 +67,8 @@ public class Weapon : MonoBehaviour
         string primaryWeapon = PlayerPrefs.GetString("PrimaryWeapon");
         string secondaryWeapon = PlayerPrefs.GetString("SecondaryWeapon");
 
-        base_loadout[0] = StaticGunHolder.instance.primaryGuns.Find((Gun gun) => gun.name == primaryWeapon) ?? StaticGunHolder.instance.primaryGuns[0];
-        base_loadout[1] = StaticGunHolder.instance.secondaryGuns.Find((Gun gun) => gun.name == secondaryWeapon) ?? StaticGunHolder.instance.secondaryGuns[0];
+        base_loadout[0] = StaticGunHolder.instance.primaryGuns.Find(gun => gun.name == primaryWeapon) ?? StaticGunHolder.instance.primaryGuns[0];
+        base_loadout[1] = StaticGunHolder.instance.secondaryGuns.Find(gun => gun.name == secondaryWeapon) ?? StaticGunHolder.instance.secondaryGuns[0];
 
         playerStats = GameObject.Find("RecipeManager").GetComponent<PlayerStatsManager>();
         recipeUI = FindObjectOfType<RecipeUIManager>();
@@ -595,7 +595,7 @@ public class Weapon : MonoBehaviour
 
         currentIndex = p_ind;
 
-        GameObject t_newEquipment = Instantiate(base_loadout[p_ind].model, weaponParent.position, weaponParent.rotation, weaponParent) as GameObject;
+        GameObject t_newEquipment = Instantiate(base_loadout[p_ind].model, weaponParent.position, weaponParent.rotation, weaponParent);
         t_newEquipment.transform.localPosition = Vector3.zero;
         t_newEquipment.transform.localEulerAngles = Vector3.zero;
 
