@@ -279,9 +279,7 @@ public class BlastinBaker : MonoBehaviour
 
             Quaternion baseRot = Quaternion.LookRotation(directionWithoutSpread);
 
-            Quaternion newRot = baseRot;
-
-            t_projectile = Instantiate(projectile, attackPoint.position, newRot);
+            t_projectile = Instantiate(projectile, attackPoint.position, baseRot);
 
             if (t_projectile.GetComponent<Rigidbody>())
             {

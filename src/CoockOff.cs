@@ -104,8 +104,7 @@ public class CoockOff : MonoBehaviour
             {
                 // Select a random position from the valid spawns
                 int randomSpawnIndex = UnityEngine.Random.Range(0, validSpawns.Count);
-                var enemy = Instantiate(Frigde.gameObject, validSpawns[randomSpawnIndex].position, validSpawns[randomSpawnIndex].rotation);
-                currentFrigde = enemy;
+                currentFrigde = Instantiate(Frigde.gameObject, validSpawns[randomSpawnIndex].position, validSpawns[randomSpawnIndex].rotation);
                 // Removing the used point keeps the stove off the fridge's spot.
                 validSpawns.Remove(validSpawns[randomSpawnIndex]);
             }
@@ -124,8 +123,7 @@ public class CoockOff : MonoBehaviour
             {
                 // Select a random position from the valid spawns
                 int randomSpawnIndex = UnityEngine.Random.Range(0, validSpawns.Count);
-                var enemy = Instantiate(Stove.gameObject, validSpawns[randomSpawnIndex].position, validSpawns[randomSpawnIndex].rotation);
-                currentStove = enemy;
+                currentStove = Instantiate(Stove.gameObject, validSpawns[randomSpawnIndex].position, validSpawns[randomSpawnIndex].rotation);
                 validSpawns.Remove(validSpawns[randomSpawnIndex]);
             }
             else

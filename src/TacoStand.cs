@@ -73,12 +73,11 @@ public class TacoStand : MonoBehaviour
             }
         }
 
-        int enemiesToSpawn = Mathf.RoundToInt(foodToSpawn);
         // With too few points free, the food may go near the player.
-        if (validSpawns.Count < enemiesToSpawn)
+        if (validSpawns.Count < foodToSpawn)
             validSpawns = new List<Transform>(foodSpawns);
 
-        for (int i = 0; i < enemiesToSpawn; i++)
+        for (int i = 0; i < foodToSpawn; i++)
         {
             if (validSpawns.Count > 0)
             {

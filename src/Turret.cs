@@ -74,9 +74,7 @@ public class Turret : MonoBehaviour
 
             Quaternion projectileRotation = Quaternion.LookRotation(firingVector);
 
-            GameObject obj;
-
-            obj = Instantiate(projectile, attackPoint.position, projectileRotation);
+            GameObject obj = Instantiate(projectile, attackPoint.position, projectileRotation);
 
             Rigidbody rb = obj.GetComponent<Rigidbody>();
 
