@@ -95,8 +95,8 @@ public class CoockOff : MonoBehaviour
 
 
         // Each loop runs once, so exactly one fridge and then one stove are placed.
-        int waveIndex2 = 1;
-        for (int i = 0; i < waveIndex2; i++)
+        int stationCount = 1;
+        for (int i = 0; i < stationCount; i++)
         {
 
             // Ensure there are enough valid spawns
@@ -115,7 +115,7 @@ public class CoockOff : MonoBehaviour
         }
 
 
-        for (int i = 0; i < waveIndex2; i++)
+        for (int i = 0; i < stationCount; i++)
         {
 
             // Ensure there are enough valid spawns

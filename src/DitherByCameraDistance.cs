@@ -12,15 +12,15 @@ public class DitherByCameraDistance : MonoBehaviour
 
     private void Update()
     {
-        var g_sqrvDistanceToCamera = (Camera.main.transform.position - this.transform.position).magnitude;
+        var distanceToCamera = (Camera.main.transform.position - this.transform.position).magnitude;
         // The threshold grows linearly, reaching MaxDistance at 1000 units: Min 0.2, Max 1 and
         // distance 250 give 0.2 + 250 × 0.8 / 1000 = 0.4.
-        var g_thr = MinDistance + g_sqrvDistanceToCamera * (MaxDistance - MinDistance) / 1000;
-        var g_renderer = GetComponentsInChildren<Renderer>();
-        foreach (var gRend in g_renderer)
+        var threshold = MinDistance + distanceToCamera * (MaxDistance - MinDistance) / 1000;
+        var renderers = GetComponentsInChildren<Renderer>();
+        foreach (var rend in renderers)
         {
-            gRend.material.SetFloat("_DitherThreshold", g_thr);
-            gRend.material.SetFloat("_DitherTexelSize", DitherSize);
+            rend.material.SetFloat("_DitherThreshold", threshold);
+            rend.material.SetFloat("_DitherTexelSize", DitherSize);
         }
     }
 }

@@ -343,15 +343,15 @@ public class Enemy : MonoBehaviour
             if (predictionShots)
             {
                 // Attack with prediciton shooting
-                Vector3 t_playerDirection = player.transform.position;
+                Vector3 t_playerPosition = player.transform.position;
                 // Requires a Rigidbody on the player.
                 Vector3 t_playerVelocity = player.GetComponent<Rigidbody>().velocity;
                 // Flight time is estimated as distance / forwardForce, treating the impulse as
                 // speed. A distance of 20 and a force of 40 give 0.5 s, so a velocity of (4,0,0)
                 // with accuracy 1 leads the shot by 2 units; accuracy 0 aims at the current
                 // position.
-                float t_flightDuration = (Vector3.Distance(attackPoint.position, t_playerDirection) / forwardForce);
-                Vector3 t_firingVector = (t_playerDirection + t_playerVelocity * t_flightDuration * accuracy) - attackPoint.position;
+                float t_flightDuration = (Vector3.Distance(attackPoint.position, t_playerPosition) / forwardForce);
+                Vector3 t_firingVector = (t_playerPosition + t_playerVelocity * t_flightDuration * accuracy) - attackPoint.position;
 
                 Quaternion t_projectileRotation = Quaternion.LookRotation(t_firingVector);
 

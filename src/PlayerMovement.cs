@@ -304,12 +304,12 @@ public class PlayerMovement : MonoBehaviour
     }
 
     /// <summary>
-    /// Pushes along the current ground normal with force jumpYes. It then zeroes vertical velocity
+    /// Pushes along the current ground normal with the given force. It then zeroes vertical velocity
     /// below 0.5, or halves it when rising faster, the same way Jump does.
     /// </summary>
-    public void JumpImpulse(int jumpYes)
+    public void JumpImpulse(int force)
     {
-        rb.AddForce(normalVector * jumpYes*1f);
+        rb.AddForce(normalVector * force);
 
         Vector3 vel = rb.velocity;
         if (rb.velocity.y < 0.5f)
@@ -461,9 +461,9 @@ public class PlayerMovement : MonoBehaviour
         float u = Mathf.DeltaAngle(lookAngle, moveAngle);
         float v = 90 - u;
 
-        float magnitue = rb.velocity.magnitude;
-        float yMag = magnitue * Mathf.Cos(u * Mathf.Deg2Rad);
-        float xMag = magnitue * Mathf.Cos(v * Mathf.Deg2Rad);
+        float magnitude = rb.velocity.magnitude;
+        float yMag = magnitude * Mathf.Cos(u * Mathf.Deg2Rad);
+        float xMag = magnitude * Mathf.Cos(v * Mathf.Deg2Rad);
 
         return new Vector2(xMag, yMag);
     }

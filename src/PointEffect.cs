@@ -25,11 +25,11 @@ public class PointEffect : MonoBehaviour
     {
         player = FindObjectOfType<PlayerHealth>().transform;
 
-        Rigidbody boogie = GetComponent<Rigidbody>();
+        Rigidbody rb = GetComponent<Rigidbody>();
         // A random unit direction combined with a fixed upward impulse scatters tokens in a burst.
         Vector3 dir = Random.insideUnitSphere.normalized;
-        boogie.AddForce(dir * ForwardForce, ForceMode.Impulse);
-        boogie.AddForce(Vector3.up * UpwardForce, ForceMode.Impulse);
+        rb.AddForce(dir * ForwardForce, ForceMode.Impulse);
+        rb.AddForce(Vector3.up * UpwardForce, ForceMode.Impulse);
 
         // Only the child matching point exactly is shown; any other value leaves all of them
         // hidden while still awarding the points.

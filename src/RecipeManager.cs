@@ -41,19 +41,19 @@ public class RecipeManager : MonoBehaviour
     {
         Transform[] transforms = smalluiRecipeParent.GetComponentsInChildren<Transform>();
 
-        Transform test = null;
+        Transform recipeUI = null;
 
         foreach (Transform transform in transforms)
         {
             Transform iconTransform = transform.Find("Icon");
             if (iconTransform != null && iconTransform.GetComponent<Image>().sprite == recipe.icon)
             {
-                test = transform;
+                recipeUI = transform;
                 break;
             }
         }
 
-        if (test == null)
+        if (recipeUI == null)
         {
             GameObject go = Instantiate(smalluiRecipe, smalluiRecipeParent);
             go.transform.Find("Icon").GetComponent<Image>().sprite = recipe.icon;
@@ -61,7 +61,7 @@ public class RecipeManager : MonoBehaviour
         else
         {
             var amount = ObjectCounter.CountOccurrences(playerRecipes, recipe);
-            test.Find("Amount").GetComponent<TextMeshProUGUI>().text = amount.ToString();
+            recipeUI.Find("Amount").GetComponent<TextMeshProUGUI>().text = amount.ToString();
         }
     }
 
@@ -69,26 +69,26 @@ public class RecipeManager : MonoBehaviour
     {
         Transform[] transforms = smalluiRecipeParent.GetComponentsInChildren<Transform>();
 
-        Transform test = null;
+        Transform recipeUI = null;
 
         foreach (Transform transform in transforms)
         {
             Transform iconTransform = transform.Find("Icon");
             if (iconTransform != null && iconTransform.GetComponent<Image>().sprite == recipe.icon)
             {
-                test = transform;
+                recipeUI = transform;
                 break;
             }
         }
 
-        if (test != null)
+        if (recipeUI != null)
         {
             // The entry stays, with its count, while a copy of the recipe is left.
             var amount = ObjectCounter.CountOccurrences(playerRecipes, recipe);
             if (amount > 0)
-                test.Find("Amount").GetComponent<TextMeshProUGUI>().text = amount.ToString();
+                recipeUI.Find("Amount").GetComponent<TextMeshProUGUI>().text = amount.ToString();
             else
-                Destroy(test.gameObject);
+                Destroy(recipeUI.gameObject);
         }
     }
 
@@ -153,7 +153,7 @@ public class RecipeManager : MonoBehaviour
 
     private void ApplyEffectStats_Int(ref int stat, float amount, Recipe.EffectType effectType)
     {
-        float num = stat;
+        float exactStat = stat;
 
         switch (effectType)
         {
@@ -168,20 +168,20 @@ public class RecipeManager : MonoBehaviour
             case Recipe.EffectType.Multiply:
                 if (stat == 0)
                 {
-                    num += amount - 1;
+                    exactStat += amount - 1;
                 }
                 else if (stat > 0)
                 {
-                    num *= amount;
+                    exactStat *= amount;
                 }
-                stat = Mathf.RoundToInt(num);
+                stat = Mathf.RoundToInt(exactStat);
                 break;
             case Recipe.EffectType.Divide:
                 if (stat > 0)
                 {
-                    num /= amount;
+                    exactStat /= amount;
                 }
-                stat = Mathf.RoundToInt(num);
+                stat = Mathf.RoundToInt(exactStat);
                 break;
         }
     }

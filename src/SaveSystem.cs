@@ -4,10 +4,10 @@ using UnityEngine;
 
 public static class SaveSystem
 {
-    public static void SaveData(PlayerDataManager PlayerData)
+    public static void SaveData(PlayerDataManager playerDataManager)
     {
         string path = Application.persistentDataPath + "/player.fooddata";
-        PlayerData data = new PlayerData(PlayerData);
+        PlayerData data = new PlayerData(playerDataManager);
 
         File.WriteAllText(path, JsonUtility.ToJson(data));
     }

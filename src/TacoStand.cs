@@ -82,9 +82,9 @@ public class TacoStand : MonoBehaviour
             if (validSpawns.Count > 0)
             {
                 int spawnIndex = Random.Range(0, validSpawns.Count);
-                int enemyIndex = Random.Range(0, foods.Count);
+                int foodIndex = Random.Range(0, foods.Count);
 
-                Instantiate(foods[enemyIndex].gameObject, validSpawns[spawnIndex].position, validSpawns[spawnIndex].rotation);
+                Instantiate(foods[foodIndex].gameObject, validSpawns[spawnIndex].position, validSpawns[spawnIndex].rotation);
 
                 validSpawns.Remove(validSpawns[spawnIndex]);
             }

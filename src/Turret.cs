@@ -63,14 +63,14 @@ public class Turret : MonoBehaviour
         if (!alreadyAttacked)
         {
             alreadyAttacked = true;
-            Vector3 playerDirection = player.position;
+            Vector3 playerPosition = player.position;
             // Requires a Rigidbody on the player, and another on the projectile below.
             Vector3 playerVelocity = player.GetComponent<Rigidbody>().velocity;
             // The same estimate as Enemy: a distance of 20 with forwardForce 40 gives 0.5 s of
             // lead. Here the lead is applied in full, with no accuracy factor.
-            float flightDuration = (Vector3.Distance(attackPoint.position, playerDirection) / forwardForce);
+            float flightDuration = (Vector3.Distance(attackPoint.position, playerPosition) / forwardForce);
 
-            Vector3 firingVector = (playerDirection + playerVelocity * flightDuration) - attackPoint.position;
+            Vector3 firingVector = (playerPosition + playerVelocity * flightDuration) - attackPoint.position;
 
             Quaternion projectileRotation = Quaternion.LookRotation(firingVector);
 

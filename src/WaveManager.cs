@@ -172,9 +172,9 @@ public class WaveManager : MonoBehaviour
                 {
                     if (enemy.waves.Count > index + 1)
                     {
-                        int num = waveCount - enemy.waves[index + 1].Wave;
-                        float f = enemy.waves[index + 1].SpawnCountMultiplier - enemy.waves[index].SpawnCountMultiplier;
-                        enemy.spawnCounterDiffrence = f / num;
+                        int waveSpan = waveCount - enemy.waves[index + 1].Wave;
+                        float multiplierSpan = enemy.waves[index + 1].SpawnCountMultiplier - enemy.waves[index].SpawnCountMultiplier;
+                        enemy.spawnCounterDiffrence = multiplierSpan / waveSpan;
                         enemy.CurrentSpawnCountMultiplier = enemy.waves[index].SpawnCountMultiplier;
                     }
                     else
