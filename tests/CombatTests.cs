@@ -29,7 +29,7 @@ public class CombatTests : GameTest
     static string Shown(UIManager ui) => ui.bossIconParent.GetComponentInChildren<DamageNumber>().transform.Find("DamageNumber").GetComponent<TMPro.TextMeshProUGUI>().text;
 
     [Fact] // A click hits the enemy in view; R reloads; 2 and the wheel swap guns, a scoped one switching its camera on; the right button aims.
-    public void Job08_Shooting()
+    public void Shooting()
     {
         PlayerPrefs.SetString("SecondaryWeapon", "Revolver");
         LoadGame();
@@ -80,7 +80,7 @@ public class CombatTests : GameTest
     }
 
     [Fact] // An empty shotgun reloads one shell each time round its reload clip until full.
-    public void Job08_ShotgunReloadsAShellAtATime()
+    public void ShotgunReloadsAShellAtATime()
     {
         PlayerPrefs.SetString("PrimaryWeapon", "Shotgun");
         LoadGame();
@@ -103,7 +103,7 @@ public class CombatTests : GameTest
     }
 
     [Fact] // F swings; the swing's Hit damages the enemy within the hitbox's size only.
-    public void Job09_Melee()
+    public void MeleeSwing()
     {
         LoadGame();
         var w = Find<Weapon>();
@@ -123,7 +123,7 @@ public class CombatTests : GameTest
     }
 
     [Fact] // A killed chilli drops 35 points in tokens and a bean buck that fly to the player and are credited.
-    public void Job10_EnemyHealthAndRewards()
+    public void EnemyHealthAndRewards()
     {
         LoadGame();
         var dead = Find<GameManager>().deathScreen;
@@ -155,7 +155,7 @@ public class CombatTests : GameTest
     }
 
     [Fact] // With frost, fire, then shock recipes, hits freeze (still for the lifetime), burn, then shock the enemy.
-    public void Job14_StatusEffects()
+    public void StatusEffects()
     {
         LoadGame();
         var foe = Foe(5);

@@ -27,7 +27,7 @@ public class MenuTests : GameTest
     }
 
     [Fact] // Choosing a difficulty loads the game with it; the save file is created and read back.
-    public void Job01_StartRun()
+    public void StartRunFromMenu()
     {
         StartMenu();
         Assert.True(File.Exists(SaveFile));
@@ -43,7 +43,7 @@ public class MenuTests : GameTest
     }
 
     [Fact] // Only unlocked guns can be picked; the pick is kept and the game equips it.
-    public void Job02_PickLoadout()
+    public void PickLoadout()
     {
         StartMenu();
         var weapons = Find<MenuWeaponsUnlocked>();
@@ -63,7 +63,7 @@ public class MenuTests : GameTest
     }
 
     [Fact] // Options and volumes are applied and kept across starts.
-    public void Job03_OptionsAndSound()
+    public void OptionsAndSound()
     {
         LoadMenu();
         var options = Find<Options>();
@@ -109,7 +109,7 @@ public class MenuTests : GameTest
     }
 
     [Fact] // The camera eases to the chosen point, dragging turns the model, the museum cycles, the skybox changes and turns.
-    public void Job04_MenuScenery()
+    public void MenuScenery()
     {
         StartMenu();
         var mover = Find<MenuCameraMover>();
@@ -147,7 +147,7 @@ public class MenuTests : GameTest
     }
 
     [Fact] // The menu, a wave and death set Discord's state and details.
-    public void Job20_DiscordPresence()
+    public void DiscordPresence()
     {
         StartMenu();
         var discord = Find<DiscordActivitySetter>();

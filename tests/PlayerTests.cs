@@ -12,7 +12,7 @@ public class PlayerTests : GameTest
     static float Flat(Rigidbody rb) => new Vector3(rb.velocity.x, 0, rb.velocity.z).magnitude;
 
     [Fact] // WASD moves, Shift sprints, Space jumps from the ground only, C slides; speed stays under the maximum; the mouse turns the view.
-    public void Job11_Moving()
+    public void Moving()
     {
         LoadGame();
         Host.Run(1);
@@ -68,7 +68,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact] // Armour takes hits first and regenerates; the HUD follows; at zero health the death screen lists the run.
-    public void Job12_HealthArmourDeath()
+    public void HealthArmourDeath()
     {
         LoadGame();
         Host.Run(4.5f);
@@ -122,7 +122,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact] // After wave 3 three different recipes are offered; the pick is paid for and changes the player's and guns' stats.
-    public void Job13_Recipes()
+    public void Recipes()
     {
         LoadGame();
         Waves.objectiveEvents.RemoveAll(o => o.name != "Capture Point");
@@ -171,7 +171,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact] // Points and bean bucks show and change; alerts show; icons follow their targets on screen.
-    public void Job19_PointsAndHud()
+    public void PointsAndHud()
     {
         LoadGame();
         Waves.objectiveEvents.RemoveAll(o => o.name != "Taco Tuesday");
@@ -202,7 +202,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact] // Armour takes a hit first and only what it cannot hold reaches health; without armour the whole hit does.
-    public void Rules_ArmourAbsorbsThenOverflows()
+    public void ArmourAbsorbsThenOverflows()
     {
         LoadGame();
         Host.Frame();
@@ -214,7 +214,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact] // Plus, Minus, Multiply (from zero too) and Divide change float and int stats, and removing the recipe undoes them.
-    public void Rules_RecipeEffectsOfEachType()
+    public void RecipeEffectsOfEachType()
     {
         LoadGame();
         Host.Frame();
@@ -251,7 +251,7 @@ public class PlayerTests : GameTest
     }
 
     [Fact] // Each offer shows three different recipes, none repeating another pick of the same offer.
-    public void Rules_RecipeOfferNeverRepeats()
+    public void RecipeOfferNeverRepeats()
     {
         LoadGame();
         Host.Frame();

@@ -52,7 +52,7 @@ public class ShopTests : GameTest
 
     // The dealer is brought as WaveManager brings it after wave 4 (StartDealing), then opened with E at its stand.
     [Fact]
-    public void Job15_Dealer()
+    public void DealerVisit()
     {
         var dealer = OpenDealer(20);
         var gun = dealer.weaponButtons[0].GetComponent<BuyWeapon>();
@@ -85,7 +85,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void Job16_UpgradeBench()
+    public void UpgradeBenchPurchases()
     {
         LoadGame();
         var player = Find<PlayerHealth>();
@@ -112,7 +112,7 @@ public class ShopTests : GameTest
     }
 
     [Fact]
-    public void Job18_Pause()
+    public void PauseAndResume()
     {
         LoadGame();
         var pause = Find<PauseMenu>();
@@ -142,7 +142,7 @@ public class ShopTests : GameTest
 
     // Too few bean bucks: no gun or recipe can be bought, nothing is taken; with the exact cost a recipe can be.
     [Fact]
-    public void Rules_DealerRefusesWithoutBeanBucks()
+    public void DealerRefusesWithoutBeanBucks()
     {
         var dealer = OpenDealer(4);
         foreach (var b in dealer.weaponButtons) Click(b, b.GetComponent<BuyWeapon>().PickGun);
@@ -161,7 +161,7 @@ public class ShopTests : GameTest
 
     // Too few points: neither a pizza box nor coffee is given, nothing is taken.
     [Fact]
-    public void Rules_BenchRefusesWithoutPoints()
+    public void BenchRefusesWithoutPoints()
     {
         LoadGame();
         var player = Find<PlayerHealth>();

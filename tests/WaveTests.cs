@@ -9,7 +9,7 @@ public class WaveTests : GameTest
     static Enemy[] Foes => UnityEngine.Object.FindObjectsOfType<Enemy>();
 
     [Fact] // Wave 1 spawns out of the player's sight; a cleared wave starts the next; "chilli" + Enter switches the enemy set.
-    public void Job05_Waves()
+    public void WavesSpawnAndFollow()
     {
         LoadGame();
         // The chef's count rises from wave 1 to a key wave 5, a quarter of the way each wave
@@ -44,7 +44,7 @@ public class WaveTests : GameTest
     }
 
     [Fact] // The wavesPerBoss-th wave shows the intro; its end spawns the boss, whose health bar shows as it fights and follows its health; the Baker's fists hurt the player, not the Baker.
-    public void Job06_Bosses()
+    public void Bosses()
     {
         LoadGame();
         Waves.wavesPerBoss = 2;
@@ -113,7 +113,7 @@ public class WaveTests : GameTest
     }
 
     [Fact] // Enemies patrol, chase a player in sight range, attack in attack range, and their shots and strikes hurt the player.
-    public void Job07_EnemiesFight()
+    public void EnemiesFight()
     {
         LoadGame();
         var player = Find<PlayerHealth>();
@@ -150,7 +150,7 @@ public class WaveTests : GameTest
     }
 
     [Fact] // Every third wave an objective holds the next wave until it is captured.
-    public void Job17_Objectives()
+    public void Objectives()
     {
         LoadGame();
         var waves = Waves;
