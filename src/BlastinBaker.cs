@@ -148,8 +148,6 @@ public class BlastinBaker : MonoBehaviour
             agent.SetDestination(walkPoint);
         }
 
-        Vector3 distanceToWalkPoint = transform.position - walkPoint;
-
         anim.SetBool("IsRunning", false);
         anim.SetBool("IsWalking", true);
 

@@ -226,8 +226,6 @@ public class MegaWatt : MonoBehaviour
             }
         }
 
-        Vector3 distanceToWalkPoint = transform.position - walkPoint;
-
         anim.SetBool("IsRunning", false);
         anim.SetBool("IsWalking", true);
 

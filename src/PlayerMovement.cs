@@ -203,9 +203,7 @@ public class PlayerMovement : MonoBehaviour
             }
         }
 
-        bool reloading = gameObject.GetComponent<Weapon>().isReloading;
         bool aim = gameObject.GetComponent<Weapon>().isAim;
-        bool shoot = gameObject.GetComponent<Weapon>().isShooting;
 
         //Sprinting
         if (!aim)

@@ -154,8 +154,6 @@ public class SushiSamurai : MonoBehaviour
             }
         }
 
-        Vector3 distanceToWalkPoint = transform.position - walkPoint;
-
         anim.SetBool("IsRunning", false);
         anim.SetBool("IsWalking", true);
 

@@ -602,7 +602,6 @@ public class Weapon : MonoBehaviour
         currentWeapon = t_newEquipment;
 
         shootPoint = currentWeapon.transform.Find("Anchor/Design/ShootPoint");
-        Transform anch = currentWeapon.transform.Find("Anchor");
         Transform hip = currentWeapon.transform.Find("States/HIP");
         hipOriPos = hip.position;
         hipOriRot = hip.rotation;
