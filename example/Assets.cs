@@ -37,7 +37,6 @@ public static class Assets
         var smg = MakeGun("SMG", GunType.SMG, LoadoutButtonType.Primary, 25, 150, 16, 1, 1, 0.06f, 1.6f, 30f, 10f, 65f, 1f);
         var shotgun = MakeGun("Shotgun", GunType.Shotgun, LoadoutButtonType.Primary, 6, 36, 12, 8, 0, 0.8f, 0.5f, 60f, 40f, 70f, 5f);
         var lmg = MakeGun("LMG", GunType.AR, LoadoutButtonType.Primary, 60, 180, 22, 1, 1, 0.09f, 3.5f, 35f, 12f, 60f, 2f);
-        // Weapon reloads a magazine only for guns typed SMG or AR, so the pistols are typed SMG
         var pistol = MakeGun("Pistol", GunType.Pistol, LoadoutButtonType.Secondary, 12, 60, 30, 1, 0, 0.2f, 1.2f, 15f, 4f, 70f, 2f);
         var revolver = MakeGun("Revolver", GunType.Pistol, LoadoutButtonType.Secondary, 6, 36, 60, 1, 0, 0.5f, 2.5f, 10f, 2f, 65f, 4f);
         var machinePistol = MakeGun("Machine Pistol", GunType.SMG, LoadoutButtonType.Secondary, 18, 90, 14, 1, 1, 0.08f, 1.4f, 35f, 15f, 70f, 1f);
