@@ -25,14 +25,15 @@ public class RecipeUIShower : MonoBehaviour
         // One line per effect: its explanation, else what it changes and by how much, green when good, red when bad.
         List<string> lines = new List<string>();
         foreach (PlayerNumberbasedEffect e in recipe.playerNumberbasedEffect)
-            lines.Add(Mark(e.goodOrBad, string.IsNullOrEmpty(e.optinalExplination) ? e.effect + " " + e.type + " " + e.amount : e.optinalExplination));
+            lines.Add(Line(e.goodOrBad, e.optinalExplination, e.effect, e.type, e.amount));
         foreach (GunNumberBasedEffect e in recipe.gunNumberBasedEffect)
-            lines.Add(Mark(e.goodOrBad, string.IsNullOrEmpty(e.optinalExplination) ? e.effect + " " + e.type + " " + e.amount : e.optinalExplination));
+            lines.Add(Line(e.goodOrBad, e.optinalExplination, e.effect, e.type, e.amount));
         foreach (StatusEffect e in recipe.statusEffects)
-            lines.Add(Mark(e.goodOrBad, string.IsNullOrEmpty(e.optinalExplination) ? e.effect + " " + e.type + " " + e.amount : e.optinalExplination));
+            lines.Add(Line(e.goodOrBad, e.optinalExplination, e.effect, e.type, e.amount));
         effects.text = string.Join("\n", lines);
     }
 
-    static string Mark(Recipe.GoodOrBad goodOrBad, string line) =>
-        (goodOrBad == Recipe.GoodOrBad.Postive ? "<color=green>" : "<color=red>") + line + "</color>";
+    static string Line(Recipe.GoodOrBad goodOrBad, string explanation, object effect, Recipe.EffectType type, float amount) =>
+        (goodOrBad == Recipe.GoodOrBad.Postive ? "<color=green>" : "<color=red>")
+        + (string.IsNullOrEmpty(explanation) ? effect + " " + type + " " + amount : explanation) + "</color>";
 }
